@@ -55,9 +55,11 @@ namespace SydaTia.Game
             TMonoSingleton<DataAnalysisMgr>.S.CustomEvent("GetNewCrew", DataClassHandler<GameData>.data.crewData.CrewMap().Count.ToString());
         }
 
-        public void GetCrewById(int id)
+        public CrewInfo GetCrewById(int id)
         {
-            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.CrewPanel, 1, m_Data.AddCrewById(id));
+            CrewInfo info = m_Data.AddCrewById(id);
+            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.CrewPanel, 1, info);
+            return info;
         }
 
         public bool IsCrewExist(int id)

@@ -36,10 +36,13 @@ namespace SydaTia.Game
 		private Text		m_TxtExp;
 		[SerializeField]
 		private Text		m_TxtCost;
+		[SerializeField]
+		private Button		m_BtnLevelUp;
 		#endregion
 
 		BigInteger m_Cost;
 		EquipInfo m_Info;
+		UpgradeEquipGroup m_EquipGroup;
 		protected override void OnUIInit() 
 		{
 			base.OnUIInit();
@@ -47,6 +50,7 @@ namespace SydaTia.Game
 			m_BtnCloseMask.onClick.AddListener(CloseSelf);
 			m_BtnEquip.onClick.AddListener(OnClickSwitchEquip);
 			m_BtnUnEquip.onClick.AddListener(OnClickSwitchEquip);
+			m_BtnLevelUp.onClick.AddListener(OnClickLevelUp);
 		}
 
 		protected override void OnOpen() 
@@ -63,6 +67,7 @@ namespace SydaTia.Game
 			if (args!=null && args.Length>0)
 			{
 				m_Info = (EquipInfo)args[0];
+				m_EquipGroup = args.Length > 1 ? args[1] as UpgradeEquipGroup : null;
 				UpdateUI(m_Info);
 			}
 		}
@@ -79,6 +84,7 @@ namespace SydaTia.Game
 			m_BtnCloseMask.onClick.RemoveAllListeners();
 			m_BtnEquip.onClick.RemoveAllListeners();
 			m_BtnUnEquip.onClick.RemoveAllListeners();
+			m_BtnLevelUp.onClick.RemoveAllListeners();
 		}
 
 		void CloseSelf()
@@ -152,8 +158,8 @@ namespace SydaTia.Game
 		}
 
 		/// <summary>
-		/// Below the equip limit the item toggles either way; at the limit only unequipping goes
-		/// through.
+		/// Below the equip limit the item toggles either way; at the limit unequipping goes
+		/// through, and equipping from the items tab puts its group in choose mode.
 		/// </summary>
 		void OnClickSwitchEquip()
 		{
@@ -169,6 +175,10 @@ namespace SydaTia.Game
 				if(m_Info.isEquiped)
 				{
 					TSingleton<EquipMgr>.S.SwitchEquip(m_Info);
+				}
+				else if (m_EquipGroup != null)
+				{
+					m_EquipGroup.EnterChooseMode(m_Info.Data().id);
 				}
 			}
 			RefeshEquipBtn(m_Info);

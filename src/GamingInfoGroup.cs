@@ -216,7 +216,7 @@ namespace SydaTia.Game
                         break;
                 }
                 item.SetTitleIcon(this.m_ParentPanel, icon, iconbg);
-                MotivationPanel.MotivationTypeEnum mType = type == BoxTypeEnum.Equipment ? MotivationPanel.MotivationTypeEnum.EquipBox : MotivationPanel.MotivationTypeEnum.OpenBox;
+                MotivationPanel.MotivationTypeEnum mType = type == BoxTypeEnum.Equipment ? MotivationPanel.MotivationTypeEnum.Item : MotivationPanel.MotivationTypeEnum.Money;
                 item.SetItem(delegate
                 {
                     // The entry's GameObject is passed so the panel can return it through

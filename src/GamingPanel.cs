@@ -35,6 +35,9 @@ namespace SydaTia.Game
         [SerializeField]
         private GamingBottomBtn[] m_bottomBtns;
 
+        [SerializeField]
+        private GamingCrewGroup m_CrewGroup;
+
         private Vector3 m_InfoPos;
 
         private ResLoader m_Loader;
@@ -58,6 +61,7 @@ namespace SydaTia.Game
             // Local position of the info group is saved before Init runs.
             m_InfoPos = m_InfoGroup.transform.localPosition;
             m_InfoGroup.Init(this, m_InfoGroup.transform);
+            m_CrewGroup.Init(this);
 
             m_ScrollGroup.Init();
             // The scroll list starts hidden; ShowScroll with false deactivates it, so the type
@@ -173,6 +177,7 @@ namespace SydaTia.Game
             EventSystem.S.UnRegister(EventID.OnTaskEventTrigger, OnTaskEventTrigger);
 
             m_InfoGroup.BeforeDestroy();
+            m_CrewGroup.BeforeDestroy();
         }
 
         private void OnClickUpgrade()
@@ -308,6 +313,7 @@ namespace SydaTia.Game
         {
             if (!GameplayMgr.S.CheckisOnline())
             {
+                UIMgr.S.OpenPanel(UIID.OfflinePanel, GameplayMgr.S.offlineMinutes);
             }
         }
 

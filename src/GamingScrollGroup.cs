@@ -94,7 +94,7 @@ namespace SydaTia.Game
 
         private void OnCellRenderer(Transform root, int index)
         {
-            Anim.PlayJellyEffect(root);
+            Anim.PlayJellyEffect(root, 1.15f, 0.3f, 1);
             // The scroll type's number picks the upgrade handler, so the order of the ScrollType
             // values must match UpgradeHandlerMgr's handlers.
             root.GetComponent<GamingUpgradePrefab>().SetUpgradeHandler(UpgradeHandlerMgr.S.GetUpgradeHandler((int)m_Type), index, m_Loader);

@@ -21,12 +21,14 @@ namespace SydaTia.Game
 
         int m_StateId;
 		AbstractPanel m_PanelParent;
+		ResLoader m_Loader;
 
         public void Init(AbstractPanel panel, ResLoader loader)
         {
 			m_ListView.SetCellRenderer(OnCellRenderer);
 
 			m_PanelParent = panel;
+			m_Loader = loader;
             m_BtnBreakthrough.Init(panel);
 
 			TSingleton<EventSystem>.S.Register<EventID> (EventID.OnGetCrew, OnRefeshList);
@@ -74,11 +76,16 @@ namespace SydaTia.Game
         }
 
 		/// <summary>
-		/// Rows only play a shake effect here; their content is drawn by the row views themselves.
+		/// A boat row gets its entry of the handlers allowed at the current core level, a crew row
+		/// the crew handler.
 		/// </summary>
 		void OnCellRenderer(Transform root, int index)
 		{
 			Anim.PlayShakeEffect(root, 0.4f);
+			var handler = m_StateId == 1
+				? TSingleton<UpgradeHandlerMgr>.S.GetHandlersFromLimit(m_StateId, (int)DataClassHandler<GameData>.data.coreData.coreLvl)[index]
+				: TSingleton<UpgradeHandlerMgr>.S.GetUpgradeHandler((int)GamingScrollGroup.ScrollType.Crew);
+			root.GetComponent<GamingUpgradePrefab>().SetUpgradeHandler(handler, index, m_Loader);
 		}
 
 		void OnRefeshList(int key, params object[] param)

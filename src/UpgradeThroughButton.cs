@@ -90,7 +90,7 @@ namespace SydaTia.Game
 			}
 			else if(m_State == UpgradePanel.UpgradeState.Crew)
 			{
-				if (TSingleton<CrewMgr>.S.GetOwnCrews().Count < TDCarrierTable.count)
+				if (TSingleton<CrewMgr>.S.GetOwnCrews().Count < TDCrewTable.count)
 				{
                     m_Price = TSingleton<CrewMgr>.S.GetCrewHireCost();
                     // ownCoins holds gems on this page, so the affordability checks below compare

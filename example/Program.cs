@@ -1,0 +1,194 @@
+// The host: a console program that does what the Unity player does for this game: it starts the
+// scene (GameplayMgr), steps the engine loop and feeds the player's input, read as commands.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using Ixberex;
+using SydaTia.Game;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Example
+{
+    public static class Program
+    {
+        const float FrameTime = 1f / 30f;
+
+        public static int Main(string[] args)
+        {
+            Application.persistentDataPath = Path.GetFullPath(args.Length > 0 ? args[0] : "save");
+            Directory.CreateDirectory(Application.persistentDataPath);
+            var game = GameplayMgr.S;
+            Step(1);
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0)
+                    continue;
+                try
+                {
+                    if (!Run(words, line.Trim()))
+                        return 0;
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("error: " + e.Message);
+                }
+            }
+            EngineLoop.Quit();
+            return 0;
+        }
+
+        static bool Run(string[] words, string line)
+        {
+            switch (words[0])
+            {
+                case "show":
+                    Show();
+                    break;
+                case "click":
+                    Button button = Find(words[1]).GetComponent<Button>();
+                    if (!button.gameObject.activeInHierarchy || !button.interactable)
+                        Console.WriteLine("not clickable: " + words[1]);
+                    else
+                        button.onClick.Invoke();
+                    Step(1);
+                    break;
+                case "toggle":
+                    Toggle toggle = Find(words[1]).GetComponent<Toggle>();
+                    toggle.isOn = !toggle.isOn;
+                    Step(1);
+                    break;
+                case "type":
+                    InputField input = Find(words[1]).GetComponent<InputField>();
+                    string text = line.Substring(line.IndexOf(words[1]) + words[1].Length).Trim();
+                    input.text = text;
+                    input.onEndEdit.Invoke(text);
+                    Step(1);
+                    break;
+                case "tap":
+                    Input.FeedMouseDown(new Vector3(ParseFloat(words[1]), ParseFloat(words[2]), 0));
+                    Step(1);
+                    break;
+                case "wait":
+                    Step((int)Math.Ceiling(ParseFloat(words[1]) / FrameTime));
+                    break;
+                case "back":
+                    Input.FeedKeyDown(KeyCode.Escape);
+                    Step(1);
+                    break;
+                case "open":
+                    object[] panelArgs = words.Skip(2).Select(a => int.TryParse(a, out int n) ? (object)n : a).ToArray();
+                    UIMgr.S.OpenPanel((UIID)Enum.Parse(typeof(UIID), words[1]), panelArgs);
+                    Step(1);
+                    break;
+                case "quit":
+                    EngineLoop.Quit();
+                    return false;
+                default:
+                    Console.WriteLine("commands: show, click PATH, toggle PATH, type PATH TEXT, tap X Y, wait SECONDS, back, open UIID [ARGS], quit");
+                    break;
+            }
+            return true;
+        }
+
+        static void Step(int frames)
+        {
+            for (int i = 0; i < frames; i++)
+                EngineLoop.Step(FrameTime);
+        }
+
+        static float ParseFloat(string s)
+        {
+            return float.Parse(s, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// PATH is the panel's name, then the names of the objects below it, separated by '/'.
+        /// </summary>
+        static GameObject Find(string path)
+        {
+            int cut = path.IndexOf('/');
+            string panel = cut < 0 ? path : path.Substring(0, cut);
+            Transform root = UIMgr.S.transform;
+            for (int i = 0; i < root.childCount; i++)
+            {
+                Transform child = root.GetChild(i);
+                if (PanelName(child) == panel)
+                {
+                    Transform found = cut < 0 ? child : child.Find(path.Substring(cut + 1));
+                    if (found != null)
+                        return found.gameObject;
+                }
+            }
+            throw new ArgumentException("no object " + path);
+        }
+
+        static string PanelName(Transform panel)
+        {
+            return panel.name.Replace("(Clone)", string.Empty);
+        }
+
+        /// <summary>
+        /// Prints the open panels, the top one last, with the texts, buttons and values of their
+        /// active parts; then the fish in the water, where a tap can reach them.
+        /// </summary>
+        static void Show()
+        {
+            Transform root = UIMgr.S.transform;
+            for (int i = 0; i < root.childCount; i++)
+            {
+                Transform panel = root.GetChild(i);
+                if (!panel.gameObject.activeInHierarchy)
+                    continue;
+                Console.WriteLine("[" + PanelName(panel) + "]");
+                ShowParts(panel, PanelName(panel));
+            }
+            foreach (var fish in FishMgr.S.Fishs)
+            {
+                if (fish.isUnderWater && fish.modelCtrl.TrsModel != null)
+                {
+                    Vector3 p = fish.modelCtrl.TrsModel.position;
+                    Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "fish {0} at {1:0.00} {2:0.00}", fish.GetID(), p.x, p.y));
+                }
+            }
+        }
+
+        static void ShowParts(Transform parent, string path)
+        {
+            for (int i = 0; i < parent.childCount; i++)
+            {
+                Transform child = parent.GetChild(i);
+                if (!child.gameObject.activeInHierarchy)
+                    continue;
+                string childPath = path + "/" + child.name;
+                string value = Describe(child);
+                if (value != null)
+                    Console.WriteLine("  " + childPath + " " + value);
+                ShowParts(child, childPath);
+            }
+        }
+
+        static string Describe(Transform t)
+        {
+            Button button = t.GetComponent<Button>();
+            if (button != null)
+                return button.interactable ? "[button]" : "[button, disabled]";
+            Toggle toggle = t.GetComponent<Toggle>();
+            if (toggle != null)
+                return toggle.isOn ? "[toggle on]" : "[toggle off]";
+            InputField input = t.GetComponent<InputField>();
+            if (input != null)
+                return "[input] \"" + input.text + "\"";
+            Slider slider = t.GetComponent<Slider>();
+            if (slider != null)
+                return "[slider] " + slider.value.ToString("0.00", CultureInfo.InvariantCulture);
+            Text text = t.GetComponent<Text>();
+            if (text != null && !string.IsNullOrEmpty(text.text))
+                return "\"" + text.text.Replace("\n", " ") + "\"";
+            return null;
+        }
+    }
+}

@@ -1,0 +1,27 @@
+// Stand-in for the Unity engine: UnityEngine.Behaviour (enabled flag).
+namespace UnityEngine
+{
+    public class Behaviour : Component
+    {
+        internal bool m_Enabled = true;
+
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set
+            {
+                if (m_Enabled == value)
+                {
+                    return;
+                }
+                m_Enabled = value;
+                World.EnabledChanged(this);
+            }
+        }
+
+        public bool isActiveAndEnabled
+        {
+            get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; }
+        }
+    }
+}

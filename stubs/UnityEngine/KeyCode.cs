@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine: UnityEngine.KeyCode (Unity's values).
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0,
+        Escape = 27,
+    }
+}

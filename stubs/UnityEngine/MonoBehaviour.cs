@@ -1,0 +1,32 @@
+// Stand-in for the Unity engine: UnityEngine.MonoBehaviour (lifecycle state and coroutines).
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool m_Awoken;
+        internal bool m_Started;
+        internal bool m_EnableCalled;
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            return World.StartCoroutine(this, routine);
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            World.StopCoroutine(this, routine, null);
+        }
+
+        public void StopCoroutine(IEnumerator routine)
+        {
+            World.StopCoroutine(this, null, routine);
+        }
+
+        public void StopAllCoroutines()
+        {
+            World.StopAllCoroutines(this);
+        }
+    }
+}
