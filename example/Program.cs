@@ -24,12 +24,9 @@ namespace Example
             string line;
             while ((line = Console.ReadLine()) != null)
             {
-                string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                if (words.Length == 0)
-                    continue;
                 try
                 {
-                    if (!Run(words, line.Trim()))
+                    if (!Run(line) || Application.quitRequested)
                         return 0;
                 }
                 catch (Exception e)
@@ -41,9 +38,14 @@ namespace Example
             return 0;
         }
 
-        static bool Run(string[] words, string line)
+        /// <summary>
+        /// Runs one command; false once the game has quit.
+        /// </summary>
+        public static bool Run(string line)
         {
-            switch (words[0])
+            line = line.Trim();
+            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            switch (words.Length > 0 ? words[0] : string.Empty)
             {
                 case "show":
                     Show();
@@ -87,6 +89,8 @@ namespace Example
                 case "quit":
                     EngineLoop.Quit();
                     return false;
+                case "":
+                    break;
                 default:
                     Console.WriteLine("commands: show, click PATH, toggle PATH, type PATH TEXT, tap X Y, wait SECONDS, back, open UIID [ARGS], quit");
                     break;
@@ -94,7 +98,7 @@ namespace Example
             return true;
         }
 
-        static void Step(int frames)
+        public static void Step(int frames)
         {
             for (int i = 0; i < frames; i++)
                 EngineLoop.Step(FrameTime);
@@ -108,7 +112,7 @@ namespace Example
         /// <summary>
         /// PATH is the panel's name, then the names of the objects below it, separated by '/'.
         /// </summary>
-        static GameObject Find(string path)
+        public static GameObject Find(string path)
         {
             int cut = path.IndexOf('/');
             string panel = cut < 0 ? path : path.Substring(0, cut);

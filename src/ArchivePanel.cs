@@ -7,7 +7,7 @@ namespace SydaTia.Game
 {
     /// <summary>
     /// The caught-fish book: one row per TDFishTable row, cloned from m_ItemPrefeb, whose children
-    /// are "Icon" (Image), "Name" (Text), "Star" (Text) and "Lock" (shown while not yet caught).
+    /// are "Icon" (Image), "Name" (Text), "Star" (Text) and "Caught" (Text: whether it was caught).
     /// </summary>
     public class ArchivePanel : AbstractAnimPanel
     {
@@ -48,7 +48,7 @@ namespace SydaTia.Game
             List<int> caught = DataClassHandler<GameData>.data.fishData.caughtFishIds;
             for (int i = 0; i < m_Items.Count; i++)
             {
-                m_Items[i].transform.Find("Lock").gameObject.SetActive(!caught.Contains(TDFishTable.dataList[i].id));
+                m_Items[i].transform.Find("Caught").GetComponent<Text>().text = caught.Contains(TDFishTable.dataList[i].id) ? "Caught" : "Not caught";
             }
         }
 
