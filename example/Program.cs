@@ -110,29 +110,51 @@ namespace Example
         }
 
         /// <summary>
-        /// PATH is the panel's name, then the names of the objects below it, separated by '/'.
+        /// PATH is the panel's name, then the names of the objects below it, separated by '/'; a
+        /// name that several siblings share takes its index among them, as in `Row[2]`.
         /// </summary>
         public static GameObject Find(string path)
         {
-            int cut = path.IndexOf('/');
-            string panel = cut < 0 ? path : path.Substring(0, cut);
-            Transform root = UIMgr.S.transform;
-            for (int i = 0; i < root.childCount; i++)
-            {
-                Transform child = root.GetChild(i);
-                if (PanelName(child) == panel)
-                {
-                    Transform found = cut < 0 ? child : child.Find(path.Substring(cut + 1));
-                    if (found != null)
-                        return found.gameObject;
-                }
-            }
-            throw new ArgumentException("no object " + path);
+            string[] names = path.Split('/');
+            Transform found = FindChild(UIMgr.S.transform, names[0]);
+            for (int i = 1; i < names.Length && found != null; i++)
+                found = FindChild(found, names[i]);
+            if (found == null)
+                throw new ArgumentException("no object " + path);
+            return found.gameObject;
         }
 
-        static string PanelName(Transform panel)
+        static Transform FindChild(Transform parent, string name)
         {
-            return panel.name.Replace("(Clone)", string.Empty);
+            for (int i = 0; i < parent.childCount; i++)
+            {
+                Transform child = parent.GetChild(i);
+                if (ChildName(child) == name)
+                    return child;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The child's name in a PATH: a panel without "(Clone)", and an index where siblings
+        /// share the name.
+        /// </summary>
+        static string ChildName(Transform child)
+        {
+            string name = child.name.Replace("(Clone)", string.Empty);
+            Transform parent = child.parent;
+            int index = 0, count = 0;
+            for (int i = 0; i < parent.childCount; i++)
+            {
+                Transform other = parent.GetChild(i);
+                if (other.name == child.name)
+                {
+                    if (other == child)
+                        index = count;
+                    count++;
+                }
+            }
+            return count > 1 ? name + "[" + index + "]" : name;
         }
 
         /// <summary>
@@ -147,8 +169,8 @@ namespace Example
                 Transform panel = root.GetChild(i);
                 if (!panel.gameObject.activeInHierarchy)
                     continue;
-                Console.WriteLine("[" + PanelName(panel) + "]");
-                ShowParts(panel, PanelName(panel));
+                Console.WriteLine("[" + ChildName(panel) + "]");
+                ShowParts(panel, ChildName(panel));
             }
             foreach (var fish in FishMgr.S.Fishs)
             {
@@ -167,7 +189,7 @@ namespace Example
                 Transform child = parent.GetChild(i);
                 if (!child.gameObject.activeInHierarchy)
                     continue;
-                string childPath = path + "/" + child.name;
+                string childPath = path + "/" + ChildName(child);
                 string value = Describe(child);
                 if (value != null)
                     Console.WriteLine("  " + childPath + " " + value);
