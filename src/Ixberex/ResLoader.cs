@@ -25,7 +25,7 @@ namespace Ixberex
         }
 
         /// <summary>
-        /// The view or text asset Resources "&lt;assetName&gt;", or null.
+        /// The view, material or text asset Resources "&lt;assetName&gt;", or null.
         /// </summary>
         public Object LoadSync(string assetName)
         {

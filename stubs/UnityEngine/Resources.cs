@@ -1,9 +1,10 @@
 // Stand-in for the Unity engine: UnityEngine.Resources over the Resources folder beside the binaries
-// (views from .json, TextAssets from .txt, blank placeholders for the missing art).
+// (views from .json, materials from .mat, TextAssets from .txt, blank placeholders for the missing art).
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -48,9 +49,13 @@ namespace UnityEngine
             {
                 return LoadText(path, ".txt") ?? LoadText(path, ".json") ?? LoadText(path, ".bytes");
             }
-            if (type == typeof(Object))
+            if (type == typeof(Object) || type == typeof(Material))
             {
-                return (Object)LoadView(path) ?? LoadText(path, ".txt");
+                Material material = LoadMaterial(path);
+                if (material != null || type == typeof(Object))
+                {
+                    return (Object)material ?? (Object)LoadView(path) ?? LoadText(path, ".txt");
+                }
             }
             if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type))
             {
@@ -88,6 +93,24 @@ namespace UnityEngine
             GameObject view = ViewLoader.Build(File.ReadAllText(file), name, file, root => s_Cache[file] = root);
             s_Cache[file] = view;
             return view;
+        }
+
+        // A material view: a .mat file naming its shader, { "shader": "Custom/GreyUI" }.
+        private static Material LoadMaterial(string path)
+        {
+            string file = FindFile(path + ".mat");
+            if (file == null)
+            {
+                return null;
+            }
+            Object cached;
+            if (!s_Cache.TryGetValue(file, out cached))
+            {
+                string shader = JsonDocument.Parse(File.ReadAllText(file)).RootElement.GetProperty("shader").GetString();
+                cached = new Material(Shader.Find(shader)) { name = path.Substring(path.LastIndexOf('/') + 1) };
+                s_Cache[file] = cached;
+            }
+            return (Material)cached;
         }
 
         private static TextAsset LoadText(string path, string extension)
