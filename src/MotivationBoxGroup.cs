@@ -23,7 +23,7 @@ namespace SydaTia.Game {
         public override void OnClose() {
             if (gameObject.activeSelf) {
                 // Closing a coin box claims it, so coins are granted even without pressing Claim.
-                if (m_Type == BoxTypeEnum.Coin) {
+                if (m_Type == BoxTypeEnum.Coin && GameData.data.boxData.GetBoxes().Contains(m_Data)) {
                     OnClaim();
                 }
                 m_BtnClose.onClick.RemoveListener(ExtraClose);
