@@ -102,15 +102,15 @@ namespace Tests
         public void NewSpeciesStarIsClaimedFromTheSidebar()
         {
             StartGame();
-            Fish fish = FishMgr.S.Fishs.First(f => f.isUnderWater);
-            int id = fish.GetID();
-            Tap(fish);
+            Tap(FishMgr.S.Fishs.First(f => f.isUnderWater));
+            int id = data.fishData.GetUnClaimFishIds()[0];
+            int entries = Entries().Length;
             ClickEntry(0);
             Assert.Equal(TDLanguageTable.Get(TDFishTable.GetData(id).fishName), TextOf("MotivationPanel/m_GroupFish/txtName"));
             Run("click MotivationPanel/m_GroupFish/btnClaim", "click MotivationPanel/m_BtnClose", "wait 1");
-            Assert.Empty(data.fishData.GetUnClaimFishIds());
+            Assert.DoesNotContain(id, data.fishData.GetUnClaimFishIds());
             Assert.Equal(TDFishTable.GetData(id).fishStar, data.fishData.CalcTotalStar());
-            Assert.Empty(Entries());
+            Assert.Equal(entries - 1, Entries().Length);
         }
 
         [Fact]

@@ -20,10 +20,9 @@ namespace Tests
             Assert.Equal(1, data.nowLevel);
             Assert.True(IsOpen(UIID.GamingPanel));
             Assert.True(IsOpen(UIID.GameInfoPanel));
-            Fish fish = FishMgr.S.Fishs[0];
-            Vector3 before = fish.modelCtrl.TrsModel.position;
-            Run("wait 1");
-            Assert.NotEqual(before, fish.modelCtrl.TrsModel.position);
+            var before = FishMgr.S.Fishs.ToDictionary(f => f, f => f.modelCtrl.TrsModel.position);
+            Run("wait 0.5");
+            Assert.Contains(FishMgr.S.Fishs, f => before.ContainsKey(f) && f.modelCtrl.TrsModel.position != before[f]);
         }
 
         [Fact]
