@@ -2,7 +2,7 @@ using System.Globalization;
 using Ixberex;
 using UnityEngine;
 
-namespace SydaTia.Game
+namespace SydaTia.Game.Ext
 {
     /// <summary>
     /// Shows the boat of the current core level: the Carrier row coreLvl + 1, its view

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using Ixberex;
-using SydaTia.Game.Ext;
 using UnityEngine;
 
 namespace SydaTia.Game
@@ -47,7 +46,7 @@ namespace SydaTia.Game
 
         public static long CurrentTimeMillis()
         {
-            return GameTime.NowMillis();
+            return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         }
 
         /// <summary>

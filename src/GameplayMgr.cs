@@ -1,4 +1,5 @@
 using Ixberex;
+using SydaTia.Game.Ext;
 using UnityEngine;
 
 namespace SydaTia.Game
