@@ -26,7 +26,7 @@ namespace Example
             {
                 try
                 {
-                    if (!Run(line) || Application.quitRequested)
+                    if (!Run(line))
                         return 0;
                 }
                 catch (Exception e)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Ixberex;
 
@@ -20,17 +21,12 @@ namespace SydaTia.Game
             FishMgr mgr = TMonoSingleton<FishMgr>.S;
             if (mgr.IsBossing)
                 return;
-            TDMap map = TDMapTable.GetData(DataClassHandler<GameData>.data.nowLevel);
-            if (map == null || map.bossIds == null || map.bossIds.Count == 0)
-                return;
-            int id = map.bossIds[RandomHelper.Range(0, map.bossIds.Count)];
-            TDFish data = TDFishTable.GetData(id);
-            if (data == null)
-                return;
+            List<int> bossIds = TDMapTable.GetData(DataClassHandler<GameData>.data.nowLevel).bossIds;
+            int id = bossIds[RandomHelper.Range(0, bossIds.Count)];
             Vector3 start;
             Vector3 end;
             mgr.RandomPath(false, BOSS_TOP_Y, BOSS_BOTTOM_Y, out start, out end);
-            mgr.AddFish(new BossFish(mgr.loader, data.fishPrefab, id, start, end));
+            mgr.AddFish(new BossFish(mgr.loader, TDFishTable.GetData(id).fishPrefab, id, start, end));
         }
     }
 }

@@ -59,11 +59,7 @@ namespace SydaTia.Game
         /// </summary>
         public void ChangeWaterColor(int mapId, float duration)
         {
-            TDMap map = TDMapTable.GetData(mapId);
-            if (map != null)
-            {
-                ChangeWaterColor(map.waterColor.HexToColor(), duration);
-            }
+            ChangeWaterColor(TDMapTable.GetData(mapId).waterColor.HexToColor(), duration);
         }
 
         /// <summary>
@@ -97,7 +93,7 @@ namespace SydaTia.Game
                 m_WaterNoise.gameObject.SetActive(true);
                 m_WaterNoise.DOFade(1, duration);
             }
-            else if (m_WaterNoise.gameObject.activeSelf)
+            else
             {
                 m_WaterNoise.DOFade(0, duration).OnComplete(() =>
                 {

@@ -10,7 +10,6 @@ namespace SydaTia.Game
     /// </summary>
     public class EntityInWater
     {
-        protected ResLoader m_Loader;
         protected EntityModel m_Model;
         protected InWaterMove m_Move;
         protected Knife m_Knife;
@@ -21,7 +20,6 @@ namespace SydaTia.Game
 
         public EntityInWater(ResLoader loader)
         {
-            m_Loader = loader;
             isUnderWater = true;
         }
 
@@ -101,7 +99,6 @@ namespace SydaTia.Game
             m_Components.Clear();
             m_Move = null;
             m_Knife = null;
-            m_Loader = null;
         }
 
         /// <summary>

@@ -163,24 +163,11 @@ namespace SydaTia.Game
 			m_DataList.Add(memberInstance);
 		}
 		
-		public static void Reload(byte[] fileData)
-		{
-			Parse(fileData);
-		}
-		
 		public static int count
 		{
 			get
 			{
 				return m_DataCache.Count;
-			}
-		}
-		
-		public static List<TDEquipBox> dataList
-		{
-			get
-			{
-				return m_DataList;
 			}
 		}
 		

@@ -19,7 +19,11 @@ namespace SydaTia.Game
 
         public void Init()
         {
-            FitSlots();
+            int max = TDConstTable.QueryInt<ConstType>(ConstType.MAX_EQUIP_NUM, 0);
+            while (data.equipedIds.Count < max)
+            {
+                data.equipedIds.Add(EMPTY_SLOT);
+            }
         }
 
         /// <summary>
@@ -27,7 +31,6 @@ namespace SydaTia.Game
         /// </summary>
         public List<int> GetEquipedList()
         {
-            FitSlots();
             return new List<int>(data.equipedIds);
         }
 
@@ -49,12 +52,11 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// The item's entry (level 0 with no pieces when not yet obtained); null for an id that is
-        /// not in the equipment table.
+        /// The item's entry (level 0 with no pieces when not yet obtained); null for an empty slot.
         /// </summary>
         public EquipInfo GetEquipInfoById(int id)
         {
-            if (id <= 0 || TDEquipmentTable.dataList.Find(p => p.id == id) == null)
+            if (id == EMPTY_SLOT)
             {
                 return null;
             }
@@ -79,11 +81,6 @@ namespace SydaTia.Game
         /// </summary>
         public void Equip(EquipInfo info, int slot)
         {
-            FitSlots();
-            if (info == null || info.level <= 0 || slot < 0 || slot >= data.equipedIds.Count)
-            {
-                return;
-            }
             RemoveFromSlot(info);
             EquipInfo old = GetEquipInfoById(data.equipedIds[slot]);
             if (old != null)
@@ -100,11 +97,6 @@ namespace SydaTia.Game
         /// </summary>
         public void SwitchEquip(EquipInfo info)
         {
-            FitSlots();
-            if (info == null)
-            {
-                return;
-            }
             if (info.isEquiped)
             {
                 RemoveFromSlot(info);
@@ -112,12 +104,7 @@ namespace SydaTia.Game
             }
             else
             {
-                int slot = data.equipedIds.IndexOf(EMPTY_SLOT);
-                if (slot < 0 || info.level <= 0)
-                {
-                    return;
-                }
-                data.equipedIds[slot] = info.id;
+                data.equipedIds[data.equipedIds.IndexOf(EMPTY_SLOT)] = info.id;
                 info.isEquiped = true;
             }
             SaveAndSend();
@@ -128,10 +115,6 @@ namespace SydaTia.Game
         /// </summary>
         public void EquipLevelUp(EquipInfo info)
         {
-            if (info == null)
-            {
-                return;
-            }
             int need = GetNeedPieceByLevel(info.level);
             if (info.ownPiece < need)
             {
@@ -148,15 +131,6 @@ namespace SydaTia.Game
             if (slot >= 0)
             {
                 data.equipedIds[slot] = EMPTY_SLOT;
-            }
-        }
-
-        private void FitSlots()
-        {
-            int max = TDConstTable.QueryInt<ConstType>(ConstType.MAX_EQUIP_NUM, 0);
-            while (data.equipedIds.Count < max)
-            {
-                data.equipedIds.Add(EMPTY_SLOT);
             }
         }
 

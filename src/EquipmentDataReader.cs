@@ -77,9 +77,9 @@ namespace SydaTia.Game
 		public void Reset()
 		{
 			ExtractPrice();
-			m_SkillList = Helper.String2ListInt(skillId, "#");
-			m_SkillBaseList = Helper.String2ListString(skillBaseVal, "#");
-			m_SkillAddList = Helper.String2ListString(skillAddVal, "#");
+			m_SkillList = Helper.String2ListInt(m_SkillId, "#");
+			m_SkillBaseList = Helper.String2ListString(m_SkillBaseVal, "#");
+			m_SkillAddList = Helper.String2ListString(m_SkillAddVal, "#");
 		}
 		
 		/// <summary>
@@ -87,8 +87,8 @@ namespace SydaTia.Game
 		/// </summary>
 		private void ExtractPrice()
 		{
-			if (string.IsNullOrEmpty(priceParam)) return;
-			string[] values = priceParam.Split('#');
+			if (string.IsNullOrEmpty(m_PriceParam)) return;
+			string[] values = m_PriceParam.Split('#');
 			m_PriceFloats = new BigInteger[values.Length];
 			for (int i = 0; i < values.Length; i++) { m_PriceFloats[i] = new BigInteger(values[i]); }
 		}
@@ -138,38 +138,6 @@ namespace SydaTia.Game
 			get
 			{
 				return m_Formulald;
-			}
-		}
-		
-		public string priceParam
-		{
-			get
-			{
-				return m_PriceParam;
-			}
-		}
-		
-		public string skillId
-		{
-			get
-			{
-				return m_SkillId;
-			}
-		}
-		
-		public string skillBaseVal
-		{
-			get
-			{
-				return m_SkillBaseVal;
-			}
-		}
-		
-		public string skillAddVal
-		{
-			get
-			{
-				return m_SkillAddVal;
 			}
 		}
 		
@@ -301,11 +269,6 @@ namespace SydaTia.Game
 			
 			m_DataCache.Add(key, memberInstance);
 			m_DataList.Add(memberInstance);
-		}
-		
-		public static void Reload(byte[] fileData)
-		{
-			Parse(fileData);
 		}
 		
 		public static int count

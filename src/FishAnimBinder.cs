@@ -6,7 +6,7 @@ namespace SydaTia.Game
 {
     /// <summary>
     /// On the root of every fish view: the swimming skeleton (animUp), the shadow skeleton shown
-    /// in high quality, and the shadow sprite on the child "renderer".
+    /// in high quality, and the shadow sprite.
     /// </summary>
     public class FishAnimBinder : MonoBehaviour
     {
@@ -26,14 +26,12 @@ namespace SydaTia.Game
             animUp.AnimationState.SetAnimation(0, anim, true);
             if (needScale > 0)
                 animUp.transform.localScale = new Vector3(needScale, needScale, 1);
-            if (m_AnimShadow != null)
-                m_AnimShadow.AnimationState.SetAnimation(0, shadowAnim, true);
+            m_AnimShadow.AnimationState.SetAnimation(0, shadowAnim, true);
         }
 
         public void LoadSprite(ResLoader loader, string spriteName)
         {
-            if (m_Renderer != null)
-                m_Renderer.sprite = loader.FindSprite("BundleSpritesData", spriteName);
+            m_Renderer.sprite = loader.FindSprite("BundleSpritesData", spriteName);
         }
 
         public void SetShadowState(bool show)
@@ -50,10 +48,8 @@ namespace SydaTia.Game
 
         private void RefreshShadow()
         {
-            if (m_Renderer != null)
-                m_Renderer.gameObject.SetActive(m_ShadowOn);
-            if (m_AnimShadow != null)
-                m_AnimShadow.gameObject.SetActive(m_ShadowOn && m_HighQuality);
+            m_Renderer.gameObject.SetActive(m_ShadowOn);
+            m_AnimShadow.gameObject.SetActive(m_ShadowOn && m_HighQuality);
         }
     }
 }

@@ -50,10 +50,7 @@ namespace SydaTia.Game
             {
                 return;
             }
-            if (!claimedFishIds.Contains(id))
-            {
-                claimedFishIds.Add(id);
-            }
+            claimedFishIds.Add(id);
             GameData.Save();
         }
 
@@ -65,11 +62,7 @@ namespace SydaTia.Game
             int stars = 0;
             for (int i = 0; i < claimedFishIds.Count; i++)
             {
-                TDFish fish = TDFishTable.GetData(claimedFishIds[i]);
-                if (fish != null)
-                {
-                    stars += fish.fishStar;
-                }
+                stars += TDFishTable.GetData(claimedFishIds[i]).fishStar;
             }
             return stars;
         }

@@ -41,11 +41,9 @@ namespace SydaTia.Game
         private BossFishCreater m_BossFishCreater;
         private List<Fish> m_Fishs = new List<Fish>();
         private List<HaulInfo> m_Hauls = new List<HaulInfo>();
-        private bool m_IsInited;
         private float m_SpawnTimer;
         private float m_GoldenLeft;
         private float m_GoldenTimer;
-        private int m_TickFrame = -1;
 
         public Transform trsFishRoot { get { return m_TrsFishRoot; } }
 
@@ -71,26 +69,14 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// Starts the fishing: the current map's fish appear.
-        /// </summary>
-        public void Init()
-        {
-            m_IsInited = true;
-            ResetMapFish();
-        }
-
-        /// <summary>
         /// Removes every fish and spawns the current map's.
         /// </summary>
         public void ResetMapFish()
         {
-            Fish[] fishs = m_Fishs.ToArray();
-            for (int i = 0; i < fishs.Length; i++)
+            foreach (Fish fish in m_Fishs.ToArray())
             {
-                fishs[i].CallRemove();
+                fish.CallRemove();
             }
-            m_Fishs.Clear();
-            m_Hauls.Clear();
             m_SpawnTimer = 0;
             for (int i = 0; i < START_FISH_NUM; i++)
             {
@@ -98,38 +84,25 @@ namespace SydaTia.Game
             }
         }
 
+        /// <summary>
+        /// Each frame: golden time, spawning up to MAX_FISH_NUM fish, hauling, and every entity's
+        /// Tick.
+        /// </summary>
         private void Update()
         {
-            Tick(Time.deltaTime);
-        }
-
-        /// <summary>
-        /// Once a frame (a second call in the same frame does nothing): golden time, spawning up
-        /// to MAX_FISH_NUM fish, hauling, and every entity's Tick.
-        /// </summary>
-        public void Tick(float deltaTime)
-        {
-            if (m_TickFrame == Time.frameCount)
-                return;
-            m_TickFrame = Time.frameCount;
-
+            float deltaTime = Time.deltaTime;
             TickGoldenTime(deltaTime);
-            if (m_IsInited)
+            m_SpawnTimer += deltaTime;
+            if (m_SpawnTimer >= SPAWN_INTERVAL)
             {
-                m_SpawnTimer += deltaTime;
-                if (m_SpawnTimer >= SPAWN_INTERVAL)
-                {
-                    m_SpawnTimer = 0;
-                    if (CountUnderWater() < MAX_FISH_NUM)
-                        SpawnMapFish(false);
-                }
+                m_SpawnTimer = 0;
+                if (m_Fishs.FindAll(p => p.isUnderWater).Count < MAX_FISH_NUM)
+                    SpawnMapFish(false);
             }
             TickHauls(deltaTime);
-            Fish[] fishs = m_Fishs.ToArray();
-            for (int i = 0; i < fishs.Length; i++)
+            foreach (Fish fish in m_Fishs.ToArray())
             {
-                if (m_Fishs.Contains(fishs[i]))
-                    fishs[i].Tick(deltaTime);
+                fish.Tick(deltaTime);
             }
         }
 
@@ -140,19 +113,11 @@ namespace SydaTia.Game
         /// </summary>
         public void GetFish(Fish fish, bool needface, float dur)
         {
-            if (fish == null || fish.modelCtrl == null || fish.modelCtrl.TrsModel == null)
-                return;
-            for (int i = 0; i < m_Hauls.Count; i++)
-            {
-                if (m_Hauls[i].fish == fish)
-                    return;
-            }
-
-            RecordCatch(fish.GetID());
-            if (fish.modelMove != null && fish.modelMove.SteerAgent != null)
-                fish.modelMove.SteerAgent.enabled = false;
+            if (DataClassHandler<GameData>.data.fishData.AddCatch(TDFishTable.GetData(fish.GetID())))
+                TSingleton<EventSystem>.S.Send(EventID.OnCatchNewFish, fish.GetID());
+            fish.modelMove.SteerAgent.enabled = false;
             Transform trs = fish.modelCtrl.TrsModel;
-            if (needface && fish.FishAnim != null)
+            if (needface)
                 fish.FishAnim.FaceToDir(BOAT_POS - trs.localPosition);
             HaulInfo haul = new HaulInfo();
             haul.fish = fish;
@@ -185,12 +150,12 @@ namespace SydaTia.Game
             BigInteger bestVal = null;
             foreach (TDMap map in TDMapTable.dataList)
             {
-                if (map.id > nowLevel || map.fishIds == null)
+                if (map.id > nowLevel)
                     continue;
                 for (int i = 0; i < map.fishIds.Count; i++)
                 {
                     TDFish fish = TDFishTable.GetData(map.fishIds[i]);
-                    if (fish != null && (bestVal == null || fish.FishVal > bestVal))
+                    if (bestVal == null || fish.FishVal > bestVal)
                     {
                         bestVal = fish.FishVal;
                         bestId = fish.id;
@@ -212,9 +177,7 @@ namespace SydaTia.Game
             switch (type)
             {
                 case BoxTypeEnum.Coin:
-                    TDFish fish = TDFishTable.GetData(GetMostValuableFishId());
-                    BigInteger coins = fish == null ? new BigInteger(0) : fish.FishVal * COIN_BOX_CATCHES;
-                    amount = coins.ToString();
+                    amount = (TDFishTable.GetData(GetMostValuableFishId()).FishVal * COIN_BOX_CATCHES).ToString();
                     break;
                 case BoxTypeEnum.Gem:
                     amount = GEM_BOX_GEMS.ToString();
@@ -223,8 +186,7 @@ namespace SydaTia.Game
                     int roll = RandomHelper.Range(0, 100);
                     int rank = roll < 50 ? 0 : (roll < 80 ? 1 : (roll < 95 ? 2 : 3));
                     amount = rank.ToString();
-                    TDEquipBox box = TDEquipBoxTable.GetData(rank + 1);
-                    long unlockMs = box == null ? 0 : (long)box.unlockTime * 1000;
+                    long unlockMs = (long)TDEquipBoxTable.GetData(rank + 1).unlockTime * 1000;
                     leftTime = (GameExtensions.CurrentTimeMillis() + unlockMs).ToString();
                     break;
             }
@@ -240,16 +202,13 @@ namespace SydaTia.Game
         /// </summary>
         internal void AddFish(Fish fish, bool isGroup = false)
         {
-            if (fish.modelMove != null && fish.modelMove.SteerAgent != null)
-            {
-                fish.modelMove.SteerAgent.enabled = true;
-                if (isGroup)
-                    fish.modelMove.AddFlock();
-                Flock flock = fish.modelMove.SteerAgent.GetComponent<Flock>();
-                if (flock != null)
-                    flock.enabled = isGroup;
-                fish.modelMove.RemoveEvade();
-            }
+            fish.modelMove.SteerAgent.enabled = true;
+            if (isGroup)
+                fish.modelMove.AddFlock();
+            Flock flock = fish.modelMove.SteerAgent.GetComponent<Flock>();
+            if (flock != null)
+                flock.enabled = isGroup;
+            fish.modelMove.RemoveEvade();
             m_Fishs.Add(fish);
             fish.CallStart();
         }
@@ -260,31 +219,15 @@ namespace SydaTia.Game
             m_Hauls.RemoveAll(p => p.fish == entity);
         }
 
-        private int CountUnderWater()
-        {
-            int count = 0;
-            for (int i = 0; i < m_Fishs.Count; i++)
-            {
-                if (m_Fishs[i].isUnderWater)
-                    count++;
-            }
-            return count;
-        }
-
         /// <summary>
         /// One of the map's fish, or a group of GROUP_SIZE that flock. At start they are placed
         /// anywhere across the screen, later they come in from a side.
         /// </summary>
         private void SpawnMapFish(bool anywhere)
         {
-            TDMap map = TDMapTable.GetData(DataClassHandler<GameData>.data.nowLevel);
-            if (map == null || map.fishIds == null || map.fishIds.Count == 0)
-                return;
-            int id = map.fishIds[RandomHelper.Range(0, map.fishIds.Count)];
+            List<int> fishIds = TDMapTable.GetData(DataClassHandler<GameData>.data.nowLevel).fishIds;
+            int id = fishIds[RandomHelper.Range(0, fishIds.Count)];
             TDFish data = TDFishTable.GetData(id);
-            if (data == null)
-                return;
-
             Vector3 start;
             Vector3 end;
             RandomPath(anywhere, TOP_Y, BOTTOM_Y, out start, out end);
@@ -305,13 +248,10 @@ namespace SydaTia.Game
         private void SpawnGoldenFish()
         {
             int id = TDConstTable.QueryInt<ConstType>(ConstType.GOLDEN_FISH_ID, 0);
-            TDFish data = TDFishTable.GetData(id);
-            if (data == null)
-                return;
             Vector3 start;
             Vector3 end;
             RandomPath(false, TOP_Y, BOTTOM_Y, out start, out end);
-            AddFish(new Fish(m_Loader, data.fishPrefab, id, start, end));
+            AddFish(new Fish(m_Loader, TDFishTable.GetData(id).fishPrefab, id, start, end));
         }
 
         /// <summary>
@@ -338,7 +278,7 @@ namespace SydaTia.Game
                 return;
             m_GoldenLeft -= deltaTime;
             m_GoldenTimer += deltaTime;
-            if (m_IsInited && m_GoldenLeft > 0 && m_GoldenTimer >= GOLDEN_INTERVAL)
+            if (m_GoldenLeft > 0 && m_GoldenTimer >= GOLDEN_INTERVAL)
             {
                 m_GoldenTimer = 0;
                 SpawnGoldenFish();
@@ -357,22 +297,14 @@ namespace SydaTia.Game
             {
                 HaulInfo haul = hauls[i];
                 haul.time += deltaTime;
-                float t = haul.dur > 0 ? Mathf.Clamp01(haul.time / haul.dur) : 1;
-                if (haul.fish.modelCtrl != null && haul.fish.modelCtrl.TrsModel != null)
-                    haul.fish.modelCtrl.TrsModel.localPosition = Vector3.Lerp(haul.from, BOAT_POS, t);
+                float t = Mathf.Clamp01(haul.time / haul.dur);
+                haul.fish.modelCtrl.TrsModel.localPosition = Vector3.Lerp(haul.from, BOAT_POS, t);
                 if (t >= 1)
                 {
                     m_Hauls.Remove(haul);
                     haul.fish.CallRemove();
                 }
             }
-        }
-
-        private void RecordCatch(int id)
-        {
-            TDFish data = TDFishTable.GetData(id);
-            if (data != null && DataClassHandler<GameData>.data.fishData.AddCatch(data))
-                TSingleton<EventSystem>.S.Send(EventID.OnCatchNewFish, id);
         }
     }
 }

@@ -12,9 +12,9 @@ namespace SydaTia.Game
     /// </summary>
     public static class FormulaCaculator
     {
-        public const int LINEAR = 1;
-        public const int GROWTH = 2;
-        public const int SQUARE = 3;
+        private const int LINEAR = 1;
+        private const int GROWTH = 2;
+        private const int SQUARE = 3;
 
         public static BigInteger CalcFormulaVal(int formulaId, int level, BigInteger[] priceParams)
         {
@@ -47,7 +47,7 @@ namespace SydaTia.Game
 
         private static BigInteger GetParam(BigInteger[] priceParams, int index)
         {
-            if (priceParams == null || index >= priceParams.Length || priceParams[index] == null)
+            if (priceParams == null || index >= priceParams.Length)
             {
                 return 0;
             }

@@ -31,9 +31,8 @@ namespace SydaTia.Game
             TSingleton<EquipMgr>.S.Init();
             TSingleton<BoxMgr>.S.Init();
             TSingleton<TaskMgr>.S.Init();
-            TSingleton<SignSystem>.S.Init();
             TSingleton<UpgradeHandlerMgr>.S.Init();
-            TMonoSingleton<FishMgr>.S.Init();
+            TMonoSingleton<FishMgr>.S.ResetMapFish();
             TMonoSingleton<BoatMgr>.S.Init();
             TSingleton<SkillMgr>.S.StartSpinBonusTimer();
 

@@ -36,7 +36,7 @@ namespace SydaTia.Game
 
         public void Refesh(double hp)
         {
-            m_Slider.value = m_MaxHp > 0 ? (float)(hp / m_MaxHp) : 0;
+            m_Slider.value = (float)(hp / m_MaxHp);
         }
 
         private void Update()

@@ -22,7 +22,7 @@ namespace SydaTia.Game
             Returning,
         }
 
-        [SerializeField] private Transform m_Nood;
+        private Transform m_Nood;
 
         private KnifeState m_State = KnifeState.Idle;
         private Vector3 m_StartPos;
@@ -33,12 +33,9 @@ namespace SydaTia.Game
 
         private void Awake()
         {
-            if (m_Nood == null)
-            {
-                m_Nood = new GameObject("Nood").transform;
-                m_Nood.SetParent(transform);
-                m_Nood.localPosition = Vector3.zero;
-            }
+            m_Nood = new GameObject("Nood").transform;
+            m_Nood.SetParent(transform);
+            m_Nood.localPosition = Vector3.zero;
         }
 
         private void Update()

@@ -28,11 +28,7 @@ namespace SydaTia.Game
             FishMgr.S.ResetMapFish();
             EffectControl.S.ChangeWaterColor(GameData.data.nowLevel, 0);
             EventSystem.S.Send(EventID.SwitchLevelComplete);
-            LoadingPanel panel = UIMgr.S.FindPanel(UIID.LoadingPanel) as LoadingPanel;
-            if (panel != null)
-            {
-                panel.CloseSelf(FADE_TIME);
-            }
+            (UIMgr.S.FindPanel(UIID.LoadingPanel) as LoadingPanel).CloseSelf(FADE_TIME);
         }
     }
 }

@@ -43,8 +43,8 @@ namespace SydaTia.Game
 		
 		public void Reset()
 		{
-			m_FishIds = Helper.String2ListInt(fishList, "|");
-			m_BossIds = Helper.String2ListInt(bossList, "|");
+			m_FishIds = Helper.String2ListInt(m_FishList, "|");
+			m_BossIds = Helper.String2ListInt(m_BossList, "|");
 		}
 		
 		public int id
@@ -84,22 +84,6 @@ namespace SydaTia.Game
 			get
 			{
 				return m_FishSizeRate;
-			}
-		}
-		
-		public string fishList
-		{
-			get
-			{
-				return m_FishList;
-			}
-		}
-		
-		public string bossList
-		{
-			get
-			{
-				return m_BossList;
 			}
 		}
 		
@@ -229,11 +213,6 @@ namespace SydaTia.Game
 			m_DataList.Add(memberInstance);
 		}
 		
-		public static void Reload(byte[] fileData)
-		{
-			Parse(fileData);
-		}
-		
 		public static int count
 		{
 			get
@@ -262,17 +241,11 @@ namespace SydaTia.Game
 		}
 		
 		/// <summary>
-		/// The unlock cost of the map with id i + 1, the next one for a player on map i; 0 past the
-		/// last map.
+		/// The unlock cost of the map with id i + 1, the next one for a player on map i.
 		/// </summary>
 		public static BigInteger GetCostByIndex(int i)
 		{
-			TDMap data = GetData(i + 1);
-			if (data == null || string.IsNullOrEmpty(data.unlock))
-			{
-				return new BigInteger(0);
-			}
-			return new BigInteger(data.unlock);
+			return new BigInteger(GetData(i + 1).unlock);
 		}
 		
 		static Dictionary<int, TDMap> m_DataCache = new Dictionary<int, TDMap>();

@@ -178,11 +178,6 @@ namespace SydaTia.Game
 			m_DataList.Add(memberInstance);
 		}
 		
-		public static void Reload(byte[] fileData)
-		{
-			Parse(fileData);
-		}
-		
 		public static int count
 		{
 			get

@@ -41,10 +41,10 @@ namespace SydaTia.Game
 		private void ExtractRewards()
 		{
 			m_Rewards.Clear();
-			foreach (string entry in Helper.String2ListString(reward, "|"))
+			foreach (string entry in Helper.String2ListString(m_Reward, "|"))
 			{
 				List<string> parts = Helper.String2ListString(entry, "#");
-				m_Rewards.Add(new SignReward(int.Parse(parts[0]), int.Parse(parts[1]), parts.Count > 2 ? parts[2] : string.Empty));
+				m_Rewards.Add(new SignReward(int.Parse(parts[0]), int.Parse(parts[1]), parts[2]));
 			}
 		}
 		
@@ -69,14 +69,6 @@ namespace SydaTia.Game
 			get
 			{
 				return m_Bottomcolor;
-			}
-		}
-		
-		public string reward
-		{
-			get
-			{
-				return m_Reward;
 			}
 		}
 		
@@ -221,24 +213,11 @@ namespace SydaTia.Game
 			m_DataList.Add(memberInstance);
 		}
 		
-		public static void Reload(byte[] fileData)
-		{
-			Parse(fileData);
-		}
-		
 		public static int count
 		{
 			get
 			{
 				return m_DataCache.Count;
-			}
-		}
-		
-		public static List<TDSign> dataList
-		{
-			get
-			{
-				return m_DataList;
 			}
 		}
 		

@@ -16,11 +16,6 @@ namespace SydaTia.Game
             get { return DataClassHandler<WeekSignState>.data; }
         }
 
-        public void Init()
-        {
-            weekSignState.Clamp();
-        }
-
         /// <summary>
         /// Ids 1 (gems) and 6 (coins) are paid at once; any other id is an equipment box (reward
         /// id n is box n - 1) whose pieces are drawn and shown in EquipBoxPanel.
@@ -36,8 +31,7 @@ namespace SydaTia.Game
                     PlayerInfoMgr.AddCoins(reward.rewardNum);
                     break;
                 default:
-                    int boxId = Math.Min(Math.Max(reward.rewardId - 1, 1), TDEquipBoxTable.count);
-                    UIMgr.S.OpenPanel(UIID.EquipBoxPanel, GameData.data.equipData.GenRewardPiece(boxId));
+                    UIMgr.S.OpenPanel(UIID.EquipBoxPanel, GameData.data.equipData.GenRewardPiece(reward.rewardId - 1));
                     break;
             }
         }
@@ -49,7 +43,7 @@ namespace SydaTia.Game
     [Serializable]
     public class WeekSignState
     {
-        public const int WEEK_DAYS = 7;
+        private const int WEEK_DAYS = 7;
 
         public int signAbleIndex;
         public string lastSignDate = string.Empty;
@@ -71,14 +65,6 @@ namespace SydaTia.Game
             lastSignDate = Today();
             signAbleIndex = (signAbleIndex + 1) % WEEK_DAYS;
             DataClassHandler<WeekSignState>.Save();
-        }
-
-        public void Clamp()
-        {
-            if (signAbleIndex < 0 || signAbleIndex >= WEEK_DAYS)
-            {
-                signAbleIndex = 0;
-            }
         }
 
         private static string Today()

@@ -21,7 +21,7 @@ namespace SydaTia.Game
             foreach (int skillId in UpgradeHandlerMgr.GetUnlockedCoreSkills(GameData.data.coreData.coreLvl))
             {
                 TDCarrierSkill conf = TDCarrierSkillTable.GetData(skillId);
-                if (conf != null && int.Parse(conf.skillId) == id)
+                if (int.Parse(conf.skillId) == id)
                 {
                     int level = GameData.data.coreData.GetCoreEffData(conf.id).effLvl;
                     value = value + (int.Parse(conf.skillBaseVal) + level * int.Parse(conf.skillAddVal));

@@ -14,53 +14,27 @@ namespace SydaTia.Game
 
         public void Init()
         {
-            if (m_Handlers.Count > 0)
-            {
-                return;
-            }
             foreach (TDUpgradeKey conf in TDUpgradeKeyTable.dataList)
             {
-                UpgradeHandler handler = CreateHandler(conf.handlerClass);
-                if (handler != null)
-                {
-                    handler.SetConf(conf);
-                    m_Handlers[conf.id] = handler;
-                }
+                UpgradeHandler handler = Activator.CreateInstance(Type.GetType(conf.handlerClass), true) as UpgradeHandler;
+                handler.SetConf(conf);
+                m_Handlers[conf.id] = handler;
             }
         }
 
         public UpgradeHandler GetUpgradeHandler(int type)
         {
-            Init();
-            UpgradeHandler handler;
-            m_Handlers.TryGetValue(type, out handler);
-            return handler;
+            return m_Handlers[type];
         }
 
         /// <summary>
-        /// The rows a list of that type shows at the given core level, each served by the type's
-        /// handler: for boats one per carrier skill unlocked by the carrier rows up to that level.
+        /// The rows the boat list (type 1) shows at the given core level, each served by the type's
+        /// handler: one per carrier skill unlocked by the carrier rows up to that level.
         /// </summary>
         public List<UpgradeHandler> GetHandlersFromLimit(int type, int coreLvl)
         {
             UpgradeHandler handler = GetUpgradeHandler(type);
-            if (handler == null)
-            {
-                return null;
-            }
-            int count;
-            switch ((GamingScrollGroup.ScrollType)type)
-            {
-                case GamingScrollGroup.ScrollType.Boat:
-                    count = GetUnlockedCoreSkills(coreLvl).Count;
-                    break;
-                case GamingScrollGroup.ScrollType.Crew:
-                    count = TDCrewTable.count;
-                    break;
-                default:
-                    count = TDEquipmentTable.count;
-                    break;
-            }
+            int count = GetUnlockedCoreSkills(coreLvl).Count;
             List<UpgradeHandler> handlers = new List<UpgradeHandler>(count);
             for (int i = 0; i < count; i++)
             {
@@ -77,23 +51,12 @@ namespace SydaTia.Game
             List<int> skills = new List<int>();
             foreach (TDCarrier carrier in TDCarrierTable.dataList)
             {
-                if (carrier.id <= coreLvl + 1 && !string.IsNullOrEmpty(carrier.unlockSkill))
+                if (carrier.id <= coreLvl + 1)
                 {
                     skills.AddRange(Helper.String2ListInt(carrier.unlockSkill, "#"));
                 }
             }
             return skills;
-        }
-
-        private static UpgradeHandler CreateHandler(string className)
-        {
-            Type type = string.IsNullOrEmpty(className) ? null : Type.GetType(className);
-            if (type == null)
-            {
-                Log.e("Not Find UpgradeHandler Class:" + className);
-                return null;
-            }
-            return Activator.CreateInstance(type, true) as UpgradeHandler;
         }
     }
 }

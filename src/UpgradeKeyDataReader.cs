@@ -17,14 +17,6 @@ namespace SydaTia.Game
 		{
 		}
 		
-		public string updaterClass
-		{
-			get
-			{
-				return m_ButtonUpdater;
-			}
-		}
-		
 		public void Reset()
 		{
 		}
@@ -141,11 +133,6 @@ namespace SydaTia.Game
 			m_DataList.Add(memberInstance);
 		}
 		
-		public static void Reload(byte[] fileData)
-		{
-			Parse(fileData);
-		}
-		
 		public static int count
 		{
 			get
@@ -160,17 +147,6 @@ namespace SydaTia.Game
 			{
 				return m_DataList;
 			}
-		}
-		
-		public static TDUpgradeKey GetData(int key)
-		{
-			if (!m_DataCache.ContainsKey(key))
-			{
-				Log.w(string.Format("Can't find key {0} in TDUpgradeKey", key));
-				return null;
-			}
-			
-			return m_DataCache[key];
 		}
 		
 		static Dictionary<int, TDUpgradeKey> m_DataCache = new Dictionary<int, TDUpgradeKey>();

@@ -45,6 +45,7 @@ namespace Tests
             Run("click GamingPanel/m_BtnShop", "click BonusPanel/BoostsItem/m_Items2/m_BoostButton", "click BonusPanel/m_BtnClose");
             Assert.Equal("0", Gems);
             BossFish boss = FishMgr.S.Fishs.OfType<BossFish>().Single();
+            Assert.Equal("Music_boss", AudioMgr.S.playingBg);
             Slider bar = WorldUIPanel.S.GetComponentInChildren<HPSliderHandler>().GetComponentInChildren<Slider>();
             float hp = 1;
             for (int i = 0; i < 40 && boss.isUnderWater; i++)
@@ -62,6 +63,7 @@ namespace Tests
             Assert.Single(data.boxData.GetBoxes());
             Run("wait 3");
             Assert.False(FishMgr.S.IsBossing);
+            Assert.Equal("Music_bg", AudioMgr.S.playingBg);
             PlayerInfoMgr.AddGems(5);
             Run("click GamingPanel/m_BtnShop", "click BonusPanel/BoostsItem/m_Items2/m_BoostButton", "click BonusPanel/m_BtnClose");
             Assert.True(FishMgr.S.IsBossing);

@@ -20,23 +20,6 @@ namespace Ixberex
     {
         private const float SUB_ELEMENT_ANIM_TIME = 0.2f;
 
-        private bool m_Inited;
-        private bool m_Closed;
-        private ResLoader m_Loader;
-        private Dictionary<Transform, Vector3> m_SubElementScales;
-
-        public IConvertible uiID { get; internal set; }
-
-        public string uiName
-        {
-            get { return uiID == null ? name : uiID.ToString(); }
-        }
-
-        public bool isClosed
-        {
-            get { return m_Closed; }
-        }
-
         protected virtual void OnUIInit()
         {
         }
@@ -63,16 +46,11 @@ namespace Ixberex
         }
 
         /// <summary>
-        /// Sprites are found by name; art is resolved through Resources, so the panel's own and
-        /// the global sprites share one lookup.
+        /// The panel's own and the global sprites share one lookup by name.
         /// </summary>
         public Sprite FindSprite(string spriteName, bool global = false)
         {
-            if (m_Loader == null)
-            {
-                m_Loader = ResLoader.Allocate(uiName);
-            }
-            return m_Loader.FindSprite(null, spriteName);
+            return ResLoader.Allocate().FindSprite(null, spriteName);
         }
 
         /// <summary>
@@ -95,56 +73,29 @@ namespace Ixberex
         }
 
         /// <summary>
-        /// Shows every descendant named elementName, scaling one hidden by HideSubElements back up
-        /// to its size.
+        /// Shows every descendant named elementName, scaling it back up from a hide.
         /// </summary>
         protected void ShowSubElements(string elementName)
         {
-            List<Transform> elements = FindSubElements(elementName);
-            for (int i = 0; i < elements.Count; i++)
+            foreach (Transform trs in FindSubElements(elementName))
             {
-                Transform trs = elements[i];
                 trs.gameObject.SetActive(true);
-                Vector3 scale;
-                if (m_SubElementScales != null && m_SubElementScales.TryGetValue(trs, out scale))
-                {
-                    trs.DOKill();
-                    trs.DOScale(scale, SUB_ELEMENT_ANIM_TIME);
-                }
+                trs.DOKill();
+                trs.DOScale(Vector3.one, SUB_ELEMENT_ANIM_TIME);
             }
         }
 
         /// <summary>
         /// Scales every descendant named elementName down and deactivates it; onComplete runs once
-        /// they are all hidden (at once when there is none).
+        /// they are all hidden.
         /// </summary>
         protected void HideSubElements(string elementName, Action onComplete = null)
         {
             List<Transform> elements = FindSubElements(elementName);
-            if (elements.Count == 0)
-            {
-                if (onComplete != null)
-                {
-                    onComplete();
-                }
-                return;
-            }
-            if (m_SubElementScales == null)
-            {
-                m_SubElementScales = new Dictionary<Transform, Vector3>();
-            }
             int left = elements.Count;
-            for (int i = 0; i < elements.Count; i++)
+            foreach (Transform trs in elements)
             {
-                Transform trs = elements[i];
-                if (m_SubElementScales.ContainsKey(trs))
-                {
-                    trs.DOKill();
-                }
-                else
-                {
-                    m_SubElementScales.Add(trs, trs.localScale);
-                }
+                trs.DOKill();
                 trs.DOScale(Vector3.zero, SUB_ELEMENT_ANIM_TIME).OnComplete(() =>
                 {
                     trs.gameObject.SetActive(false);
@@ -179,33 +130,27 @@ namespace Ixberex
 
         internal void OpenByMgr(object[] args)
         {
-            if (!m_Inited)
-            {
-                m_Inited = true;
-                OnUIInit();
-            }
+            OnUIInit();
             OnOpen();
             OnPanelOpen(args);
-            OnOpenComplete(true);
+            OnOpenComplete();
         }
 
         internal void ReopenByMgr(object[] args)
         {
             OnPanelOpen(args);
-            OnOpenComplete(false);
         }
 
         internal void CloseByMgr()
         {
-            m_Closed = true;
             OnClose();
             BeforDestroy();
         }
 
         /// <summary>
-        /// Runs after the open hooks; firstOpen is false when an open panel was opened again.
+        /// Runs after the open hooks (not on a reopen).
         /// </summary>
-        internal virtual void OnOpenComplete(bool firstOpen)
+        internal virtual void OnOpenComplete()
         {
         }
     }

@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using AdNetwork;
-using UnityEngine;
 
 namespace Ixberex
 {
@@ -16,11 +14,6 @@ namespace Ixberex
             m_Name = name;
         }
 
-        public string name
-        {
-            get { return m_Name; }
-        }
-
         public bool isAdReady
         {
             get { return AdService.IsRewardedReady(m_Name); }
@@ -29,31 +22,9 @@ namespace Ixberex
 
     public class AdsMgr : TSingleton<AdsMgr>
     {
-        private readonly Dictionary<string, AdInterface> m_Interfaces = new Dictionary<string, AdInterface>();
-        private float m_LastShowTime = float.MinValue;
-
         public AdInterface GetAdInterface(string adName)
         {
-            AdInterface ad;
-            if (!m_Interfaces.TryGetValue(adName, out ad))
-            {
-                ad = new AdInterface(adName);
-                m_Interfaces.Add(adName, ad);
-            }
-            return ad;
-        }
-
-        /// <summary>
-        /// Seconds since the last ad was shown.
-        /// </summary>
-        internal float timeSinceLastShow
-        {
-            get { return Time.time - m_LastShowTime; }
-        }
-
-        internal void OnAdShown()
-        {
-            m_LastShowTime = Time.time;
+            return new AdInterface(adName);
         }
     }
 }

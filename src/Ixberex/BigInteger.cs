@@ -1,4 +1,3 @@
-using System;
 using System.Globalization;
 using Numerics = System.Numerics;
 
@@ -7,7 +6,7 @@ namespace Ixberex
     /// <summary>
     /// An integer of any size (coins, prices), over System.Numerics.BigInteger.
     /// </summary>
-    public class BigInteger : IComparable<BigInteger>
+    public class BigInteger
     {
         private readonly Numerics.BigInteger m_Value;
 
@@ -22,12 +21,11 @@ namespace Ixberex
         }
 
         /// <summary>
-        /// Decimal digits with an optional sign; an exponent ("1e12") or a fraction (dropped) is
-        /// also read; an empty string is 0.
+        /// Decimal digits with an optional sign.
         /// </summary>
         public BigInteger(string value)
         {
-            m_Value = Parse(value);
+            m_Value = Numerics.BigInteger.Parse(value, CultureInfo.InvariantCulture);
         }
 
         private BigInteger(Numerics.BigInteger value)
@@ -65,9 +63,6 @@ namespace Ixberex
             return new BigInteger(a.m_Value * b.m_Value);
         }
 
-        /// <summary>
-        /// Truncates toward zero; dividing by zero throws DivideByZeroException.
-        /// </summary>
         public static BigInteger operator /(BigInteger a, BigInteger b)
         {
             return new BigInteger(a.m_Value / b.m_Value);
@@ -107,11 +102,6 @@ namespace Ixberex
             return !(a == b);
         }
 
-        public int CompareTo(BigInteger other)
-        {
-            return ReferenceEquals(other, null) ? 1 : m_Value.CompareTo(other.m_Value);
-        }
-
         public override bool Equals(object obj)
         {
             BigInteger other = obj as BigInteger;
@@ -126,26 +116,6 @@ namespace Ixberex
         public override string ToString()
         {
             return m_Value.ToString(CultureInfo.InvariantCulture);
-        }
-
-        private static Numerics.BigInteger Parse(string value)
-        {
-            if (string.IsNullOrEmpty(value) || value.Trim().Length == 0)
-            {
-                return Numerics.BigInteger.Zero;
-            }
-            value = value.Trim();
-            Numerics.BigInteger result;
-            if (Numerics.BigInteger.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result))
-            {
-                return result;
-            }
-            decimal number;
-            if (decimal.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
-            {
-                return new Numerics.BigInteger(decimal.Truncate(number));
-            }
-            return new Numerics.BigInteger(double.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture));
         }
     }
 }

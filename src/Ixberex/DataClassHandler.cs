@@ -19,56 +19,26 @@ namespace Ixberex
             {
                 if (m_Data == null)
                 {
-                    Reload();
+                    string path = filePath;
+                    m_Data = File.Exists(path) ? JsonUtility.FromJson<T>(File.ReadAllText(path)) : new T();
+                    EngineLoop.onReset -= Clear;
+                    EngineLoop.onReset += Clear;
+                    DataClassQuitSaver.S.Add(Save);
                 }
                 return m_Data;
             }
         }
 
-        public static string filePath
+        private static string filePath
         {
             get { return Path.Combine(Application.persistentDataPath, typeof(T).Name + ".json"); }
         }
 
-        public static void Reload()
-        {
-            m_Data = Load();
-            EngineLoop.onReset -= Clear;
-            EngineLoop.onReset += Clear;
-            DataClassQuitSaver.S.Add(Save);
-        }
-
         public static void Save()
         {
-            if (m_Data == null)
-            {
-                return;
-            }
             string path = filePath;
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, JsonUtility.ToJson(m_Data));
-        }
-
-        private static T Load()
-        {
-            string path = filePath;
-            if (!File.Exists(path))
-            {
-                return new T();
-            }
-            try
-            {
-                T loaded = JsonUtility.FromJson<T>(File.ReadAllText(path));
-                if (loaded != null)
-                {
-                    return loaded;
-                }
-            }
-            catch (Exception e)
-            {
-                Log.e(string.Format("Can't read save {0}: {1}", path, e.Message));
-            }
-            return new T();
         }
 
         private static void Clear()
@@ -86,10 +56,7 @@ namespace Ixberex
 
         public void Add(Action saver)
         {
-            if (!m_Savers.Contains(saver))
-            {
-                m_Savers.Add(saver);
-            }
+            m_Savers.Add(saver);
         }
 
         private void OnApplicationQuit()

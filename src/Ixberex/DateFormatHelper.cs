@@ -3,14 +3,10 @@ namespace Ixberex
     public static class DateFormatHelper
     {
         /// <summary>
-        /// Seconds as "HH:MM:SS" (hours may pass 99); a negative time reads "00:00:00".
+        /// Seconds as "HH:MM:SS" (hours may pass 99).
         /// </summary>
         public static string FormatRemainTime(long seconds)
         {
-            if (seconds < 0)
-            {
-                seconds = 0;
-            }
             long hours = seconds / 3600;
             long minutes = seconds % 3600 / 60;
             long secs = seconds % 60;

@@ -15,10 +15,6 @@ namespace Ixberex
 
         public bool Register(int key, OnEvent handler)
         {
-            if (handler == null)
-            {
-                return false;
-            }
             List<OnEvent> list;
             if (!m_Handlers.TryGetValue(key, out list))
             {
@@ -41,7 +37,7 @@ namespace Ixberex
         public void UnRegister(int key, OnEvent handler)
         {
             List<OnEvent> list;
-            if (handler != null && m_Handlers.TryGetValue(key, out list))
+            if (m_Handlers.TryGetValue(key, out list))
             {
                 list.Remove(handler);
             }
@@ -55,13 +51,9 @@ namespace Ixberex
         public void Send(int key, params object[] param)
         {
             List<OnEvent> list;
-            if (!m_Handlers.TryGetValue(key, out list) || list.Count == 0)
+            if (!m_Handlers.TryGetValue(key, out list))
             {
                 return;
-            }
-            if (param == null)
-            {
-                param = new object[0];
             }
             OnEvent[] handlers = list.ToArray();
             for (int i = 0; i < handlers.Length; i++)

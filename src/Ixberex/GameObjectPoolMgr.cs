@@ -15,50 +15,25 @@ namespace Ixberex
         public GameObject Allocate(string prefabName)
         {
             Stack<GameObject> pool;
-            if (m_Pools.TryGetValue(prefabName, out pool))
+            if (m_Pools.TryGetValue(prefabName, out pool) && pool.Count > 0)
             {
-                while (pool.Count > 0)
-                {
-                    GameObject pooled = pool.Pop();
-                    if (pooled != null)
-                    {
-                        pooled.SetActive(true);
-                        return pooled;
-                    }
-                }
+                GameObject pooled = pool.Pop();
+                pooled.SetActive(true);
+                return pooled;
             }
-            GameObject prefab = Resources.Load<GameObject>(prefabName);
-            if (prefab == null)
-            {
-                Log.e("GameObjectPoolMgr: no view " + prefabName);
-                return null;
-            }
-            GameObject go = Instantiate(prefab);
+            GameObject go = Instantiate(Resources.Load<GameObject>(prefabName));
             m_PoolNames[go] = prefabName;
             return go;
         }
 
         public void Recycle(GameObject go)
         {
-            if (go == null)
-            {
-                return;
-            }
-            string prefabName;
-            if (!m_PoolNames.TryGetValue(go, out prefabName))
-            {
-                prefabName = go.name.Replace("(Clone)", string.Empty);
-                m_PoolNames[go] = prefabName;
-            }
+            string prefabName = m_PoolNames[go];
             Stack<GameObject> pool;
             if (!m_Pools.TryGetValue(prefabName, out pool))
             {
                 pool = new Stack<GameObject>();
                 m_Pools.Add(prefabName, pool);
-            }
-            if (pool.Contains(go))
-            {
-                return;
             }
             go.SetActive(false);
             go.transform.SetParent(transform, false);

@@ -25,18 +25,15 @@ namespace Ixberex
             return new List<string>(SplitParts(str, separator));
         }
 
-        /// <summary>
-        /// "x|y" with separator '|'; a missing part reads 0.
-        /// </summary>
         public static Vector2 String2Vector2(string str, char separator)
         {
-            float[] values = String2Floats(str, separator, 2);
+            float[] values = String2Floats(str, separator);
             return new Vector2(values[0], values[1]);
         }
 
         public static Vector3 String2Vector3(this string str, char separator)
         {
-            float[] values = String2Floats(str, separator, 3);
+            float[] values = String2Floats(str, separator);
             return new Vector3(values[0], values[1], values[2]);
         }
 
@@ -82,21 +79,13 @@ namespace Ixberex
             return parts;
         }
 
-        private static float[] String2Floats(string str, char separator, int count)
+        private static float[] String2Floats(string str, char separator)
         {
-            float[] values = new float[count];
-            if (string.IsNullOrEmpty(str))
-            {
-                return values;
-            }
             string[] parts = str.Split(separator);
-            for (int i = 0; i < count && i < parts.Length; i++)
+            float[] values = new float[parts.Length];
+            for (int i = 0; i < parts.Length; i++)
             {
-                string part = parts[i].Trim();
-                if (part.Length > 0)
-                {
-                    values[i] = float.Parse(part, CultureInfo.InvariantCulture);
-                }
+                values[i] = float.Parse(parts[i], CultureInfo.InvariantCulture);
             }
             return values;
         }

@@ -29,40 +29,28 @@ namespace Ixberex
 
         public void SetDataCount(int count)
         {
-            m_DataCount = Mathf.Max(0, count);
-            Transform content = m_Content != null ? m_Content : transform;
-            if (m_CellPrefab == null && m_Cells.Count < m_DataCount)
+            m_DataCount = count;
+            while (m_Cells.Count < count)
             {
-                Log.e("IUListView " + name + ": no cell prefab");
-            }
-            while (m_Cells.Count < m_DataCount && m_CellPrefab != null)
-            {
-                GameObject cell = Instantiate(m_CellPrefab, content, false);
+                GameObject cell = Instantiate(m_CellPrefab, m_Content, false);
                 cell.transform.localPosition = new Vector3(0, -m_Cells.Count * m_CellSize, 0);
                 m_Cells.Add(cell.transform);
             }
             for (int i = 0; i < m_Cells.Count; i++)
             {
-                m_Cells[i].gameObject.SetActive(i < m_DataCount);
+                m_Cells[i].gameObject.SetActive(i < count);
             }
-            for (int i = 0; i < m_DataCount && i < m_Cells.Count; i++)
+            for (int i = 0; i < count; i++)
             {
-                if (m_CellRenderer != null)
-                {
-                    m_CellRenderer(m_Cells[i], i);
-                }
+                m_CellRenderer(m_Cells[i], i);
             }
         }
 
         /// <summary>
-        /// Scrolls the content so that cell index is at the top.
+        /// Scrolls the content so that cell index (at most the last) is at the top.
         /// </summary>
         public void MoveToTarget(int index)
         {
-            if (m_Content == null)
-            {
-                return;
-            }
             index = Mathf.Clamp(index, 0, Mathf.Max(0, m_DataCount - 1));
             Vector3 pos = m_Content.localPosition;
             m_Content.localPosition = new Vector3(pos.x, index * m_CellSize, pos.z);

@@ -14,10 +14,6 @@ namespace Ixberex
         /// </summary>
         public string GetPriceText(TDPurchase data)
         {
-            if (data == null)
-            {
-                return string.Empty;
-            }
             return string.Format(CultureInfo.InvariantCulture, "${0:0.00}", data.price);
         }
 
@@ -26,24 +22,7 @@ namespace Ixberex
         /// </summary>
         public void DoPurchase(TDPurchase data, Action<string, bool> onResult)
         {
-            if (data == null)
-            {
-                Log.w("PurchaseModule: no product to buy");
-                if (onResult != null)
-                {
-                    onResult(null, false);
-                }
-                return;
-            }
-            Log.i("PurchaseModule: buy " + data.id);
-            StoreService.Purchase(data.id, (productId, paid) =>
-            {
-                Log.i(string.Format("PurchaseModule: {0} {1}", productId, paid ? "paid" : "not paid"));
-                if (onResult != null)
-                {
-                    onResult(productId, paid);
-                }
-            });
+            StoreService.Purchase(data.id, onResult);
         }
     }
 }

@@ -3,29 +3,21 @@ using UnityEngine;
 namespace Ixberex
 {
     /// <summary>
-    /// Loads assets from Resources for one owner (its name is for the log only).
+    /// Loads assets from Resources for one owner (its name is not used).
     /// </summary>
     public class ResLoader
     {
-        private readonly string m_Name;
-
-        private ResLoader(string name)
+        private ResLoader()
         {
-            m_Name = name;
-        }
-
-        public string name
-        {
-            get { return m_Name; }
         }
 
         public static ResLoader Allocate(string name = null)
         {
-            return new ResLoader(name);
+            return new ResLoader();
         }
 
         /// <summary>
-        /// The view, material or text asset Resources "&lt;assetName&gt;", or null.
+        /// The material Resources "&lt;assetName&gt;", or null.
         /// </summary>
         public Object LoadSync(string assetName)
         {

@@ -6,12 +6,7 @@ namespace Ixberex
     {
         public static Shader FindShader(string shaderName)
         {
-            Shader shader = Shader.Find(shaderName);
-            if (shader == null)
-            {
-                Log.e("Can't find shader " + shaderName);
-            }
-            return shader;
+            return Shader.Find(shaderName);
         }
     }
 }

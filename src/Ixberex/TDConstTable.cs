@@ -35,12 +35,12 @@ namespace Ixberex
                 {
                     case 0:
                     {
-                        m_Id = dataR.ReadString().Trim();
+                        m_Id = dataR.ReadString();
                         break;
                     }
                     case 1:
                     {
-                        m_Value = dataR.ReadString().Trim();
+                        m_Value = dataR.ReadString();
                         break;
                     }
                 }
@@ -58,7 +58,7 @@ namespace Ixberex
 
     /// <summary>
     /// Constants by name (file Config/Const): a key is looked up by its name (an enum member's
-    /// name); a missing or unreadable value gives the default.
+    /// name); a missing one gives the default.
     /// </summary>
     public static class TDConstTable
     {
@@ -85,16 +85,12 @@ namespace Ixberex
             {
                 TDConst row = new TDConst();
                 row.ReadRow(reader, fieldHeadIndex);
-                if (string.IsNullOrEmpty(row.id))
-                {
-                    continue;
-                }
                 if (m_DataCache.ContainsKey(row.id))
                 {
                     Log.e(string.Format("Invaild,  TDConstTable Id already exists {0}", row.id));
                     continue;
                 }
-                m_DataCache.Add(row.id, row.value ?? string.Empty);
+                m_DataCache.Add(row.id, row.value);
             }
             Log.i("Parse Success TDConst");
         }
@@ -102,40 +98,19 @@ namespace Ixberex
         public static int QueryInt<T>(T key, int defaultValue = 0)
         {
             string text;
-            int value;
-            if (TryQuery(key, out text) && int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
-            {
-                return value;
-            }
-            return defaultValue;
+            return m_DataCache.TryGetValue(key.ToString(), out text) ? int.Parse(text, CultureInfo.InvariantCulture) : defaultValue;
         }
 
         public static float QueryFloat<T>(T key, float defaultValue = 0f)
         {
             string text;
-            float value;
-            if (TryQuery(key, out text) && float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
-            {
-                return value;
-            }
-            return defaultValue;
+            return m_DataCache.TryGetValue(key.ToString(), out text) ? float.Parse(text, CultureInfo.InvariantCulture) : defaultValue;
         }
 
         public static string QueryString<T>(T key, string defaultValue = null)
         {
             string text;
-            return TryQuery(key, out text) ? text : defaultValue;
-        }
-
-        private static bool TryQuery<T>(T key, out string text)
-        {
-            text = null;
-            if (key == null || !m_DataCache.TryGetValue(key.ToString(), out text))
-            {
-                Log.w(string.Format("Can't find key {0} in TDConst", key));
-                return false;
-            }
-            return true;
+            return m_DataCache.TryGetValue(key.ToString(), out text) ? text : defaultValue;
         }
     }
 }

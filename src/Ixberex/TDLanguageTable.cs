@@ -83,16 +83,12 @@ namespace Ixberex
             {
                 TDLanguage row = new TDLanguage();
                 row.ReadRow(reader, fieldHeadIndex);
-                if (string.IsNullOrEmpty(row.id))
-                {
-                    continue;
-                }
                 if (m_DataCache.ContainsKey(row.id))
                 {
                     Log.e(string.Format("Invaild,  TDLanguageTable Id already exists {0}", row.id));
                     continue;
                 }
-                m_DataCache.Add(row.id, row.value ?? string.Empty);
+                m_DataCache.Add(row.id, row.value);
             }
             Log.i("Parse Success TDLanguage");
         }
@@ -100,7 +96,7 @@ namespace Ixberex
         public static string Get(string key)
         {
             string text;
-            if (key != null && m_DataCache.TryGetValue(key, out text))
+            if (m_DataCache.TryGetValue(key, out text))
             {
                 return text;
             }

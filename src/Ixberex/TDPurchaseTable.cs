@@ -12,7 +12,7 @@ namespace Ixberex
     /// <summary>
     /// One row of the Purchase table: a store product (id such as "p1"), its price in dollars,
     /// the gems (itemNum) and free spins it gives, its icon and its shop state (a PurchaseState
-    /// name or number; empty is NORMAL).
+    /// name).
     /// </summary>
     public class TDPurchase
     {
@@ -50,12 +50,7 @@ namespace Ixberex
 
         public PurchaseState GetPurchaseState()
         {
-            PurchaseState state;
-            if (!string.IsNullOrEmpty(m_State) && Enum.TryParse(m_State.Trim(), true, out state))
-            {
-                return state;
-            }
-            return PurchaseState.NORMAL;
+            return (PurchaseState)Enum.Parse(typeof(PurchaseState), m_State);
         }
 
         public void ReadRow(DataStreamReader dataR, int[] filedIndex)
@@ -72,7 +67,7 @@ namespace Ixberex
                 {
                     case 0:
                     {
-                        m_Id = dataR.ReadString().Trim();
+                        m_Id = dataR.ReadString();
                         break;
                     }
                     case 1:
@@ -121,7 +116,6 @@ namespace Ixberex
     {
         static TDTableMetaData m_MetaData = new TDTableMetaData(Parse, "Purchase");
         static Dictionary<string, TDPurchase> m_DataCache = new Dictionary<string, TDPurchase>();
-        static List<TDPurchase> m_DataList = new List<TDPurchase>();
 
         public static TDTableMetaData metaData
         {
@@ -133,15 +127,9 @@ namespace Ixberex
             get { return m_DataCache.Count; }
         }
 
-        public static List<TDPurchase> dataList
-        {
-            get { return m_DataList; }
-        }
-
         public static void Parse(byte[] fileData)
         {
             m_DataCache.Clear();
-            m_DataList.Clear();
             DataStreamReader reader = new DataStreamReader(fileData);
             int rowCount = reader.GetRowCount();
             int[] fieldHeadIndex = reader.GetFieldIndex(TDPurchase.GetFieldHeadIndex());
@@ -149,17 +137,12 @@ namespace Ixberex
             {
                 TDPurchase row = new TDPurchase();
                 row.ReadRow(reader, fieldHeadIndex);
-                if (string.IsNullOrEmpty(row.id))
-                {
-                    continue;
-                }
                 if (m_DataCache.ContainsKey(row.id))
                 {
                     Log.e(string.Format("Invaild,  TDPurchaseTable Id already exists {0}", row.id));
                     continue;
                 }
                 m_DataCache.Add(row.id, row);
-                m_DataList.Add(row);
             }
             Log.i("Parse Success TDPurchase");
         }
@@ -170,7 +153,7 @@ namespace Ixberex
         public static TDPurchase GetData(string key)
         {
             TDPurchase data;
-            if (key == null || !m_DataCache.TryGetValue(key, out data))
+            if (!m_DataCache.TryGetValue(key, out data))
             {
                 Log.w(string.Format("Can't find key {0} in TDPurchase", key));
                 return null;

@@ -36,7 +36,7 @@ namespace Ixberex
     public static class TableLoader
     {
         /// <summary>
-        /// Reads each table's file and parses it; a missing file is logged and skipped.
+        /// Reads each table's file and parses it.
         /// </summary>
         public static void LoadAll(params TDTableMetaData[] tables)
         {
@@ -46,16 +46,9 @@ namespace Ixberex
             }
         }
 
-        public static bool Load(TDTableMetaData table)
+        public static void Load(TDTableMetaData table)
         {
-            TextAsset asset = Resources.Load<TextAsset>(table.filePath);
-            if (asset == null)
-            {
-                Log.e("TableLoader: no table file " + table.filePath);
-                return false;
-            }
-            table.Parse(asset.bytes);
-            return true;
+            table.Parse(Resources.Load<TextAsset>(table.filePath).bytes);
         }
     }
 }

@@ -52,10 +52,6 @@ namespace Ixberex
 
         private int Post(Run<int> callback, float interval, int count, bool scaled)
         {
-            if (callback == null || count == 0)
-            {
-                return 0;
-            }
             TimerItem item = new TimerItem();
             item.id = m_NextId++;
             item.callback = callback;
@@ -88,11 +84,6 @@ namespace Ixberex
                         Cancel(item.id);
                     }
                     item.callback(item.fired);
-                    if (item.interval <= 0f)
-                    {
-                        item.elapsed = 0f;
-                        break;
-                    }
                 }
             }
         }

@@ -14,8 +14,8 @@ namespace Ixberex
 
     /// <summary>
     /// Opens panels from their views under its own object, which holds the open panels as
-    /// children in order (the top one last). A panel is known by its uiID's name. Each frame the
-    /// back key goes to the panels from the top down until one blocks it.
+    /// children in order (the top one last). A panel's object is named after its uiID. Each frame
+    /// the back key goes to the panels from the top down until one blocks it.
     /// </summary>
     public class UIMgr : TMonoSingleton<UIMgr>
     {
@@ -23,14 +23,6 @@ namespace Ixberex
 
         private readonly List<AbstractPanel> m_Panels = new List<AbstractPanel>();
         private readonly Dictionary<AbstractPanel, List<AbstractPanel>> m_Dependents = new Dictionary<AbstractPanel, List<AbstractPanel>>();
-
-        /// <summary>
-        /// The open panels from the bottom up.
-        /// </summary>
-        public IList<AbstractPanel> panels
-        {
-            get { return m_Panels.AsReadOnly(); }
-        }
 
         public AbstractPanel OpenPanel<T>(T uiID, params object[] args) where T : IConvertible
         {
@@ -43,18 +35,15 @@ namespace Ixberex
                 panel.ReopenByMgr(args);
                 return panel;
             }
-            panel = CreatePanel(uiID, m_Panels.Count);
-            if (panel != null)
-            {
-                panel.OpenByMgr(args);
-            }
+            panel = CreatePanel(uiID);
+            panel.OpenByMgr(args);
             return panel;
         }
 
         public AbstractPanel OpenTopPanel<T>(T uiID, Action<AbstractPanel> listener = null, params object[] args) where T : IConvertible
         {
             AbstractPanel panel = OpenPanel(uiID, args);
-            if (panel != null && listener != null)
+            if (listener != null)
             {
                 listener(panel);
             }
@@ -63,29 +52,8 @@ namespace Ixberex
 
         public AbstractPanel FindPanel<T>(T uiID) where T : IConvertible
         {
-            return FindPanel(uiID.ToString());
-        }
-
-        public AbstractPanel FindPanel(string uiName)
-        {
-            DropDestroyed();
-            for (int i = 0; i < m_Panels.Count; i++)
-            {
-                if (m_Panels[i].uiName == uiName)
-                {
-                    return m_Panels[i];
-                }
-            }
-            return null;
-        }
-
-        public void ClosePanel<T>(T uiID) where T : IConvertible
-        {
-            AbstractPanel panel = FindPanel(uiID);
-            if (panel != null)
-            {
-                ClosePanel(panel);
-            }
+            string uiName = uiID.ToString();
+            return m_Panels.Find(p => p.name == uiName);
         }
 
         /// <summary>
@@ -94,7 +62,7 @@ namespace Ixberex
         /// </summary>
         public void ClosePanel(AbstractPanel panel)
         {
-            if (panel == null || !m_Panels.Remove(panel))
+            if (!m_Panels.Remove(panel))
             {
                 return;
             }
@@ -121,23 +89,11 @@ namespace Ixberex
         /// </summary>
         internal void OpenDependPanel<T>(AbstractPanel owner, T uiID, int sortingOrder) where T : IConvertible
         {
-            if (!m_Panels.Contains(owner))
-            {
-                return;
-            }
             AbstractPanel depend = FindPanel(uiID);
             if (depend == null)
             {
-                depend = CreatePanel(uiID, m_Panels.Count);
-                if (depend == null)
-                {
-                    return;
-                }
+                depend = CreatePanel(uiID);
                 depend.OpenByMgr(new object[0]);
-                if (depend.isClosed)
-                {
-                    return;
-                }
             }
             List<AbstractPanel> owners;
             if (!m_Dependents.TryGetValue(depend, out owners))
@@ -168,7 +124,6 @@ namespace Ixberex
             }
             if (owners.Count == 0)
             {
-                m_Dependents.Remove(depend);
                 ClosePanel(depend);
             }
             else
@@ -185,51 +140,14 @@ namespace Ixberex
             ApplyOrder();
         }
 
-        private AbstractPanel CreatePanel<T>(T uiID, int index) where T : IConvertible
+        private AbstractPanel CreatePanel<T>(T uiID) where T : IConvertible
         {
             string uiName = uiID.ToString();
-            GameObject prefab = Resources.Load<GameObject>(VIEW_FOLDER + uiName);
-            if (prefab == null)
-            {
-                Log.e("UIMgr: no view " + VIEW_FOLDER + uiName);
-                return null;
-            }
-            GameObject go = Instantiate(prefab, transform, false);
+            GameObject go = Instantiate(Resources.Load<GameObject>(VIEW_FOLDER + uiName), transform, false);
             go.name = uiName;
             AbstractPanel panel = go.GetComponent<AbstractPanel>();
-            if (panel == null)
-            {
-                Log.e("UIMgr: view " + VIEW_FOLDER + uiName + " holds no AbstractPanel");
-                Destroy(go);
-                return null;
-            }
-            panel.uiID = uiID;
-            m_Panels.Insert(index, panel);
-            ApplyOrder();
+            m_Panels.Add(panel);
             return panel;
-        }
-
-        /// <summary>
-        /// Forgets panels destroyed without being closed (their object was destroyed directly).
-        /// </summary>
-        private void DropDestroyed()
-        {
-            if (m_Panels.RemoveAll(p => p == null) == 0)
-            {
-                return;
-            }
-            List<AbstractPanel> keys = new List<AbstractPanel>(m_Dependents.Keys);
-            for (int i = 0; i < keys.Count; i++)
-            {
-                if (keys[i] == null)
-                {
-                    m_Dependents.Remove(keys[i]);
-                }
-                else
-                {
-                    m_Dependents[keys[i]].RemoveAll(p => p == null);
-                }
-            }
         }
 
         private void ApplyOrder()
@@ -246,15 +164,9 @@ namespace Ixberex
             {
                 return;
             }
-            DropDestroyed();
-            AbstractPanel[] open = m_Panels.ToArray();
-            for (int i = open.Length - 1; i >= 0; i--)
+            for (int i = m_Panels.Count - 1; i >= 0; i--)
             {
-                if (!m_Panels.Contains(open[i]))
-                {
-                    continue;
-                }
-                if (open[i].OnBackKeyDown() == BackKeyCodeResult.PROCESS_AND_BLOCK)
+                if (m_Panels[i].OnBackKeyDown() == BackKeyCodeResult.PROCESS_AND_BLOCK)
                 {
                     break;
                 }

@@ -36,16 +36,15 @@ namespace DG.Tweening
     internal static class TweenManager
     {
         private static readonly List<Tween> s_Tweens = new List<Tween>();
-        private static bool s_Hooked;
+
+        static TweenManager()
+        {
+            EngineLoop.onTick += Update;
+            EngineLoop.onReset += s_Tweens.Clear;
+        }
 
         internal static void Add(Tween t)
         {
-            if (!s_Hooked)
-            {
-                s_Hooked = true;
-                EngineLoop.onTick += Update;
-                EngineLoop.onReset += Clear;
-            }
             s_Tweens.Add(t);
         }
 
@@ -56,9 +55,9 @@ namespace DG.Tweening
 
         /// <summary>
         /// Kills the playing tweens that animate target, completing them first if asked; tweens
-        /// started by their OnComplete live on. Returns how many were killed.
+        /// started by their OnComplete live on.
         /// </summary>
-        internal static int Kill(object target, bool complete)
+        internal static void Kill(object target, bool complete)
         {
             List<Tween> hits = s_Tweens.FindAll(t => !t.killed && t.IsOn(target));
             foreach (Tween t in hits)
@@ -70,28 +69,18 @@ namespace DG.Tweening
                 t.killed = true;
             }
             s_Tweens.RemoveAll(t => t.killed);
-            return hits.Count;
         }
 
         private static void Update(float dt)
         {
             foreach (Tween t in s_Tweens.ToArray())
             {
-                if (!t.killed && t.sequenceParent == null)
+                if (!t.killed)
                 {
                     t.Update(dt);
                 }
             }
             s_Tweens.RemoveAll(t => t.killed);
-        }
-
-        private static void Clear()
-        {
-            foreach (Tween t in s_Tweens)
-            {
-                t.killed = true;
-            }
-            s_Tweens.Clear();
         }
     }
 }

@@ -13,7 +13,7 @@ namespace DG.Tweening
         /// </summary>
         public static T SetLoops<T>(this T t, int loops) where T : Tween
         {
-            t.loops = loops == 0 ? 1 : loops;
+            t.loops = loops;
             return t;
         }
 
@@ -24,7 +24,6 @@ namespace DG.Tweening
 
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
-            t.ease = ease;
             return t;
         }
 
@@ -48,7 +47,7 @@ namespace DG.Tweening
 
         public static Sequence Append(this Sequence s, Tween t)
         {
-            s.Insert(s.duration, t);
+            s.Add(t);
             return s;
         }
     }
@@ -59,9 +58,9 @@ namespace DG.Tweening
         /// Kills the tweens animating target (a sequence counts if one of its tweens does), first
         /// jumping them to their end and firing OnComplete when complete is true.
         /// </summary>
-        public static int DOKill(this Component target, bool complete = false)
+        public static void DOKill(this Component target, bool complete = false)
         {
-            return TweenManager.Kill(target, complete);
+            TweenManager.Kill(target, complete);
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
@@ -163,28 +162,24 @@ namespace DG.Tweening
 
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
-            return new Tweener(target, duration, () =>
-            {
-                float from = target.color.a;
-                return f =>
-                {
-                    Color c = target.color;
-                    c.a = Mathf.LerpUnclamped(from, endValue, f);
-                    target.color = c;
-                };
-            });
+            return Fade(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
+            return Fade(target, () => target.color, c => target.color = c, endValue, duration);
+        }
+
+        private static Tweener Fade(object target, Func<Color> get, Action<Color> set, float endValue, float duration)
+        {
             return new Tweener(target, duration, () =>
             {
-                float from = target.color.a;
+                float from = get().a;
                 return f =>
                 {
-                    Color c = target.color;
+                    Color c = get();
                     c.a = Mathf.LerpUnclamped(from, endValue, f);
-                    target.color = c;
+                    set(c);
                 };
             });
         }

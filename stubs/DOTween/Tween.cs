@@ -56,10 +56,8 @@ namespace DG.Tweening
 
         internal float delay;
         internal int loops = 1;
-        internal Ease ease = Ease.Linear;
         internal TweenCallback onStepComplete;
         internal TweenCallback onComplete;
-        internal Sequence sequenceParent;
         internal bool started;
         internal bool killed;
 
@@ -85,11 +83,6 @@ namespace DG.Tweening
 
         internal abstract bool TargetDestroyed();
 
-        internal float fullDuration
-        {
-            get { return loops < 0 ? duration : duration * loops; }
-        }
-
         internal void EnsureStarted()
         {
             if (!started)
@@ -97,21 +90,6 @@ namespace DG.Tweening
                 started = true;
                 Startup();
             }
-        }
-
-        /// <summary>
-        /// Plays the time of a tween held in a sequence: loop-local position within its full span.
-        /// </summary>
-        internal void ApplyNested(float time)
-        {
-            EnsureStarted();
-            float d = duration;
-            if (d <= 0f || time >= fullDuration - TimeEpsilon)
-            {
-                ApplyAt(d);
-                return;
-            }
-            ApplyAt(time - (float)Math.Floor(time / d) * d);
         }
 
         internal void Update(float dt)
@@ -230,7 +208,7 @@ namespace DG.Tweening
 
         internal override bool IsOn(object obj)
         {
-            return m_Target != null && ReferenceEquals(m_Target, obj);
+            return ReferenceEquals(m_Target, obj);
         }
 
         internal override bool TargetDestroyed()
@@ -265,18 +243,14 @@ namespace DG.Tweening
             get { return m_Duration; }
         }
 
-        internal void Insert(float atPosition, Tween t)
+        /// <summary>
+        /// Puts t at the end of the timeline, played once by the sequence instead of on its own.
+        /// </summary>
+        internal void Add(Tween t)
         {
             TweenManager.Remove(t);
-            t.sequenceParent = this;
-            if (t.loops < 0)
-            {
-                t.loops = 1;
-            }
-            Item item = new Item { tween = t, start = atPosition + t.delay };
-            t.delay = 0f;
-            m_Items.Add(item);
-            m_Duration = Math.Max(m_Duration, item.start + t.fullDuration);
+            m_Items.Add(new Item { tween = t, start = m_Duration });
+            m_Duration += t.duration;
         }
 
         internal override void Startup()
@@ -291,14 +265,17 @@ namespace DG.Tweening
                 {
                     continue;
                 }
+                Tween t = item.tween;
                 float local = time - item.start;
-                item.tween.ApplyNested(local);
-                if (local >= item.tween.fullDuration - TimeEpsilon)
+                bool end = local >= t.duration - TimeEpsilon;
+                t.EnsureStarted();
+                t.ApplyAt(end ? t.duration : local);
+                if (end)
                 {
                     item.done = true;
-                    if (item.tween.onComplete != null)
+                    if (t.onComplete != null)
                     {
-                        item.tween.onComplete();
+                        t.onComplete();
                     }
                 }
             }

@@ -29,11 +29,7 @@ namespace AdNetwork
         /// </summary>
         public static void ShowRewarded(string placement, Action<bool, bool> onResult)
         {
-            bool shown = s_Ready;
-            if (onResult != null)
-            {
-                onResult(shown, shown && s_WatchToEnd);
-            }
+            onResult(s_Ready, s_Ready && s_WatchToEnd);
         }
 
         /// <summary>

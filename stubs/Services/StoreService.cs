@@ -19,10 +19,7 @@ namespace AppStore
         /// </summary>
         public static void Purchase(string productId, Action<string, bool> onResult)
         {
-            if (onResult != null)
-            {
-                onResult(productId, s_Paid);
-            }
+            onResult(productId, s_Paid);
         }
 
         /// <summary>

@@ -6,12 +6,7 @@ namespace Spine.Unity
 {
     public class SkeletonAnimation : MonoBehaviour
     {
-        private AnimationState m_State;
-
-        public AnimationState AnimationState
-        {
-            get { return m_State ?? (m_State = new AnimationState()); }
-        }
+        public AnimationState AnimationState { get; } = new AnimationState();
 
         private void Update()
         {

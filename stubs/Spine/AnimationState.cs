@@ -6,14 +6,12 @@ namespace Spine
 {
     public class TrackEntry
     {
-        internal readonly int trackIndex;
         internal readonly bool loop;
         internal float trackTime;
         internal bool completed;
 
-        internal TrackEntry(int trackIndex, bool loop)
+        internal TrackEntry(bool loop)
         {
-            this.trackIndex = trackIndex;
             this.loop = loop;
         }
 
@@ -35,8 +33,7 @@ namespace Spine
     }
 
     /// <summary>
-    /// Plays one entry per track. Complete fires when a non-looping entry reaches its end, and at the
-    /// end of every loop of a looping one.
+    /// Plays one entry per track. Complete fires when a non-looping entry reaches its end.
     /// </summary>
     public class AnimationState
     {
@@ -49,7 +46,7 @@ namespace Spine
         /// </summary>
         private const float TimeEpsilon = 1e-4f;
 
-        private readonly List<TrackEntry> m_Tracks = new List<TrackEntry>();
+        private readonly Dictionary<int, TrackEntry> m_Tracks = new Dictionary<int, TrackEntry>();
 
         public event TrackEntryDelegate Complete;
 
@@ -57,36 +54,17 @@ namespace Spine
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            while (m_Tracks.Count <= trackIndex)
-            {
-                m_Tracks.Add(null);
-            }
-            TrackEntry entry = new TrackEntry(trackIndex, loop);
+            TrackEntry entry = new TrackEntry(loop);
             m_Tracks[trackIndex] = entry;
             return entry;
         }
 
         internal void Update(float delta)
         {
-            delta *= TimeScale;
-            foreach (TrackEntry entry in m_Tracks.ToArray())
+            foreach (TrackEntry entry in new List<TrackEntry>(m_Tracks.Values))
             {
-                if (entry == null || m_Tracks[entry.trackIndex] != entry)
-                {
-                    continue;
-                }
-                float duration = AnimationDuration;
-                float before = entry.trackTime;
-                entry.trackTime += delta;
-                if (entry.loop)
-                {
-                    int loopsDone = (int)((entry.trackTime + TimeEpsilon) / duration) - (int)((before + TimeEpsilon) / duration);
-                    for (int i = 0; i < loopsDone && m_Tracks[entry.trackIndex] == entry; i++)
-                    {
-                        Complete?.Invoke(entry);
-                    }
-                }
-                else if (!entry.completed && entry.trackTime >= duration - TimeEpsilon)
+                entry.trackTime += delta * TimeScale;
+                if (!entry.loop && !entry.completed && entry.trackTime >= AnimationDuration - TimeEpsilon)
                 {
                     entry.completed = true;
                     Complete?.Invoke(entry);

@@ -131,17 +131,8 @@ namespace Steer2D
             {
                 return Vector2.zero;
             }
-            float closingSpeed = self.MaxVelocity + target.Velocity.magnitude;
-            float lookAhead = closingSpeed > 0f ? dist / closingSpeed : 0f;
+            float lookAhead = dist / (self.MaxVelocity + target.Velocity.magnitude);
             Vector2 away = pos - (targetPos + target.Velocity * lookAhead);
-            if (away.sqrMagnitude < 1e-8f)
-            {
-                away = pos - targetPos;
-            }
-            if (away.sqrMagnitude < 1e-8f)
-            {
-                return Vector2.zero;
-            }
             return away.normalized * self.MaxVelocity - self.Velocity;
         }
     }

@@ -56,12 +56,9 @@ namespace Steer2D
                     totalWeight += behaviour.Weight;
                 }
             }
-            if (totalWeight > 0f)
-            {
-                float take = Mathf.Min(1f, dt * Responsiveness / Mathf.Max(Mass, 0.0001f));
-                Velocity += force * (take / Mathf.Max(1f, totalWeight));
-            }
-            Velocity *= Mathf.Pow(1f - Mathf.Clamp01(Friction), dt * 60f);
+            float take = Mathf.Min(1f, dt * Responsiveness / Mass);
+            Velocity += force * (take / Mathf.Max(1f, totalWeight));
+            Velocity *= Mathf.Pow(1f - Friction, dt * 60f);
             if (Velocity.magnitude > MaxVelocity)
             {
                 Velocity = Velocity.normalized * MaxVelocity;

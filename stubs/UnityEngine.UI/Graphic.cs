@@ -1,6 +1,4 @@
 // Stand-in for Unity's UI module: UnityEngine.UI.Graphic, Text, Image and RawImage (nothing is drawn).
-using System.Text.RegularExpressions;
-
 namespace UnityEngine.UI
 {
     public abstract class Graphic : MonoBehaviour
@@ -40,11 +38,8 @@ namespace UnityEngine.UI
 
     public class Text : Graphic
     {
-        private static readonly Regex s_RichTextTag = new Regex("<[^>]*>");
-
         [SerializeField] private string m_Text = string.Empty;
         [SerializeField] private TextAnchor m_Alignment = TextAnchor.UpperLeft;
-        [SerializeField] private int m_FontSize = 14;
 
         public string text
         {
@@ -59,12 +54,11 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// With no font to measure, every visible character (rich-text tags left out) is taken as
-        /// half the font size wide.
+        /// With no font to measure, every character is taken as half the default font size (14) wide.
         /// </summary>
         public float preferredWidth
         {
-            get { return s_RichTextTag.Replace(m_Text, string.Empty).Length * m_FontSize * 0.5f; }
+            get { return m_Text.Length * 7f; }
         }
     }
 

@@ -5,7 +5,6 @@ namespace UnityEngine.UI
     public class ScrollRect : MonoBehaviour
     {
         [SerializeField] private Scrollbar m_VerticalScrollbar;
-        [SerializeField] private float m_VerticalNormalizedPosition;
 
         public Scrollbar verticalScrollbar
         {
@@ -13,19 +12,12 @@ namespace UnityEngine.UI
         }
 
         /// <summary>
-        /// 0 is the bottom, 1 the top. With a vertical scrollbar the position is the scrollbar's value.
+        /// 0 is the bottom, 1 the top: the vertical scrollbar's value.
         /// </summary>
         public float verticalNormalizedPosition
         {
-            get { return m_VerticalScrollbar != null ? m_VerticalScrollbar.value : m_VerticalNormalizedPosition; }
-            set
-            {
-                m_VerticalNormalizedPosition = Mathf.Clamp01(value);
-                if (m_VerticalScrollbar != null)
-                {
-                    m_VerticalScrollbar.value = m_VerticalNormalizedPosition;
-                }
-            }
+            get { return m_VerticalScrollbar.value; }
+            set { m_VerticalScrollbar.value = value; }
         }
     }
 }

@@ -63,17 +63,15 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [SerializeField] private float m_MinValue;
-        [SerializeField] private float m_MaxValue = 1f;
         [SerializeField] private float m_Value;
 
         /// <summary>
-        /// Kept within the slider's range (0 to 1 unless the view says otherwise).
+        /// Kept within the slider's range, 0 to 1.
         /// </summary>
         public float value
         {
             get { return m_Value; }
-            set { m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); }
+            set { m_Value = Mathf.Clamp01(value); }
         }
     }
 

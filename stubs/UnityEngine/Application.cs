@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: UnityEngine.Application (settable save folder, OpenURL recorded, Quit).
+// Stand-in for the Unity engine: UnityEngine.Application (settable save folder, OpenURL recorded).
 using System;
 using System.IO;
 
@@ -18,28 +18,14 @@ namespace UnityEngine
         // The last address given to OpenURL (nothing is opened).
         public static string lastOpenedURL { get; private set; }
 
-        // Set by Quit; the host ends its run when it sees it.
-        public static bool quitRequested { get; private set; }
-
         public static void OpenURL(string url)
         {
             lastOpenedURL = url;
         }
 
-        public static void Quit()
-        {
-            if (quitRequested)
-            {
-                return;
-            }
-            quitRequested = true;
-            EngineLoop.Quit();
-        }
-
         internal static void ResetState()
         {
             lastOpenedURL = null;
-            quitRequested = false;
         }
     }
 }

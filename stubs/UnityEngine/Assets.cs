@@ -50,31 +50,16 @@ namespace UnityEngine
         }
     }
 
+    // Nothing is drawn, so a material keeps no values.
     public sealed class Material : Object
     {
-        private readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
-
-        internal Material()
-        {
-        }
-
         public Material(Shader shader)
         {
-            this.shader = shader;
-            name = shader == null ? "" : shader.name;
+            name = shader.name;
         }
-
-        public Shader shader { get; set; }
 
         public void SetFloat(string name, float value)
         {
-            m_Floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float value;
-            return m_Floats.TryGetValue(name, out value) ? value : 0f;
         }
     }
 }

@@ -1,14 +1,9 @@
-// Stand-in for the Unity engine: UnityEngine.YieldInstruction, Coroutine and WaitForSeconds.
+// Stand-in for the Unity engine: UnityEngine.Coroutine and WaitForSeconds.
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float m_Seconds;
 
@@ -18,21 +13,18 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour m_Owner;
         internal readonly IEnumerator m_Routine;
-        internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
         internal int m_WaitFrame;
         internal float m_WaitSeconds = -1f;
-        internal Coroutine m_WaitFor;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
             m_Routine = routine;
-            m_Stack.Push(routine);
         }
     }
 }

@@ -1,33 +1,24 @@
 // Stand-in for the Unity engine: the player loop, stepped frame by frame by the host and the tests.
 using System;
-using System.Collections.Generic;
-using System.Collections.ObjectModel;
 
 namespace UnityEngine
 {
     public static class EngineLoop
     {
-        private static readonly ReadOnlyCollection<GameObject> s_Roots = new ReadOnlyCollection<GameObject>(World.roots);
-
         public static event Action<float> onTick;
 
         public static event Action onReset;
-
-        // The scene's root objects in creation order.
-        public static IList<GameObject> roots { get { return s_Roots; } }
 
         public static void Step(float deltaTime)
         {
             Time.frameCount++;
             Time.unscaledDeltaTime = deltaTime;
-            Time.deltaTime = deltaTime * Time.timeScale;
-            Time.time += Time.deltaTime;
+            Time.deltaTime = deltaTime;
             try
             {
                 World.StartAndUpdate();
                 World.StepCoroutines();
                 Raise(onTick, Time.deltaTime);
-                World.CountDownDelayedDestroys();
                 World.EndDestroyed();
             }
             finally

@@ -12,10 +12,6 @@ namespace UnityEngine
         // False for view assets (prefabs) and for clones still being built: no lifecycle calls.
         internal bool m_InScene;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false, true)
         {
         }
@@ -67,34 +63,17 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component
         {
-            return (T)AddComponent(typeof(T));
-        }
-
-        public Component AddComponent(Type type)
-        {
-            Component c = AddComponentRaw(type);
+            Component c = AddComponentRaw(typeof(T));
             if (c is MonoBehaviour mb && m_InScene && activeInHierarchy)
             {
                 World.AwakeAndEnable(mb);
             }
-            return c;
+            return (T)c;
         }
 
         // Adds without lifecycle calls (views and clones under construction).
         internal Component AddComponentRaw(Type type)
         {
-            if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
-            {
-                throw new ArgumentException("AddComponent: not a component type: " + type);
-            }
-            if (typeof(Transform).IsAssignableFrom(type))
-            {
-                if (type == typeof(RectTransform) && !(m_Transform is RectTransform))
-                {
-                    m_Transform.ReplaceWith(new RectTransform());
-                }
-                return m_Transform;
-            }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
             m_Components.Add(c);
@@ -159,22 +138,6 @@ namespace UnityEngine
             List<T> list = new List<T>();
             CollectInChildren(list, includeInactive);
             return list.ToArray();
-        }
-
-        public T GetComponentInParent<T>(bool includeInactive = false)
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (includeInactive || t.m_GameObject.activeInHierarchy)
-                {
-                    T found = t.m_GameObject.GetComponent<T>();
-                    if (found != null)
-                    {
-                        return found;
-                    }
-                }
-            }
-            return default(T);
         }
 
         private void CollectOwn<T>(List<T> list)

@@ -28,11 +28,6 @@ namespace UnityEngine
             return button == 0 && s_MouseDown;
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && s_MouseDown;
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return s_KeysDown.Contains(key);

@@ -9,17 +9,10 @@ namespace UnityEngine
 {
     internal static partial class World
     {
+        // The game only clones GameObjects.
         internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
         {
-            if (original == null)
-            {
-                throw new ArgumentException("The Object you want to instantiate is null.");
-            }
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null)
-            {
-                return original.CloneAsset();
-            }
+            GameObject source = (GameObject)original;
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject clone = CloneTree(source, null, map);
             clone.name = source.name + "(Clone)";
@@ -47,7 +40,7 @@ namespace UnityEngine
                     Activate(clone);
                 }
             }
-            return original is GameObject ? clone : (Object)map[original];
+            return clone;
         }
 
         private static void SetInScene(GameObject go)
@@ -92,7 +85,7 @@ namespace UnityEngine
             map[st] = ct;
             foreach (Component c in source.m_Components)
             {
-                if (c is Transform || c.m_Destroyed)
+                if (c is Transform)
                 {
                     continue;
                 }
@@ -106,10 +99,7 @@ namespace UnityEngine
             }
             foreach (Transform child in st.m_Children)
             {
-                if (!child.m_GameObject.m_Destroyed)
-                {
-                    CloneObjects(child.m_GameObject, ct, map, pairs);
-                }
+                CloneObjects(child.m_GameObject, ct, map, pairs);
             }
             return clone;
         }

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: UnityEngine.JsonUtility over System.Text.Json
-// (public fields and [SerializeField] fields, base classes first; properties and [NonSerialized] skipped).
+// (the serialized fields, as views read them; properties, object references and delegates skipped).
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using System.Text.Json;
 using System.Text.Json.Serialization;
@@ -11,38 +10,19 @@ namespace UnityEngine
 {
     public static class JsonUtility
     {
-        private static readonly JsonSerializerOptions s_Compact = MakeOptions(false);
-        private static readonly JsonSerializerOptions s_Pretty = MakeOptions(true);
+        private static readonly JsonSerializerOptions s_Options = MakeOptions();
 
         public static string ToJson(object obj)
         {
-            return ToJson(obj, false);
-        }
-
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            if (obj == null)
-            {
-                return "";
-            }
-            return JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? s_Pretty : s_Compact);
+            return JsonSerializer.Serialize(obj, obj.GetType(), s_Options);
         }
 
         public static T FromJson<T>(string json)
         {
-            return (T)FromJson(json, typeof(T));
+            return JsonSerializer.Deserialize<T>(json, s_Options);
         }
 
-        public static object FromJson(string json, Type type)
-        {
-            if (string.IsNullOrWhiteSpace(json))
-            {
-                return null;
-            }
-            return JsonSerializer.Deserialize(json, type, s_Compact);
-        }
-
-        private static JsonSerializerOptions MakeOptions(bool pretty)
+        private static JsonSerializerOptions MakeOptions()
         {
             DefaultJsonTypeInfoResolver resolver = new DefaultJsonTypeInfoResolver();
             resolver.Modifiers.Add(SerializedFieldsOnly);
@@ -50,8 +30,6 @@ namespace UnityEngine
             {
                 TypeInfoResolver = resolver,
                 IncludeFields = true,
-                WriteIndented = pretty,
-                IndentSize = 4,
                 NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals,
             };
         }
@@ -63,45 +41,18 @@ namespace UnityEngine
                 return;
             }
             info.Properties.Clear();
-            List<Type> chain = new List<Type>();
-            for (Type t = info.Type; t != null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
+            foreach (FieldInfo f in ViewLoader.SerializedFields(info.Type))
             {
-                chain.Insert(0, t);
-            }
-            List<FieldInfo> fields = new List<FieldInfo>();
-            foreach (Type t in chain)
-            {
-                foreach (FieldInfo f in Fields(t))
+                if (typeof(Object).IsAssignableFrom(f.FieldType) || typeof(Delegate).IsAssignableFrom(f.FieldType))
                 {
-                    fields.RemoveAll(x => x.Name == f.Name);
-                    fields.Add(f);
+                    continue;
                 }
-            }
-            foreach (FieldInfo f in fields)
-            {
                 FieldInfo field = f;
                 JsonPropertyInfo p = info.CreateJsonPropertyInfo(field.FieldType, field.Name);
                 p.Get = obj => field.GetValue(obj);
                 p.Set = (obj, value) => field.SetValue(obj, value);
                 info.Properties.Add(p);
             }
-        }
-
-        private static FieldInfo[] Fields(Type type)
-        {
-            List<FieldInfo> list = new List<FieldInfo>();
-            foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Object).IsAssignableFrom(f.FieldType) || typeof(Delegate).IsAssignableFrom(f.FieldType))
-                {
-                    continue;
-                }
-                if (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
-                {
-                    list.Add(f);
-                }
-            }
-            return list.ToArray();
         }
     }
 }

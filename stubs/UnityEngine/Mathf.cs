@@ -5,9 +5,8 @@ namespace UnityEngine
 {
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
-        public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
+        public const float Deg2Rad = (float)Math.PI / 180f;
+        public const float Rad2Deg = 180f / (float)Math.PI;
         public static readonly float Epsilon = float.Epsilon;
 
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
@@ -34,11 +33,6 @@ namespace UnityEngine
         public static float LerpUnclamped(float a, float b, float t)
         {
             return a + (b - a) * t;
-        }
-
-        public static float Repeat(float t, float length)
-        {
-            return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
         }
     }
 }

@@ -13,20 +13,5 @@ namespace UnityEngine
         {
             return World.StartCoroutine(this, routine);
         }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            World.StopCoroutine(this, routine, null);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            World.StopCoroutine(this, null, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            World.StopAllCoroutines(this);
-        }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: UnityEngine.Object (naming, "destroyed equals null", Instantiate, Destroy).
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -29,35 +28,14 @@ namespace UnityEngine
             return (T)World.Instantiate(original, parent, worldPositionStays);
         }
 
-        public static Object Instantiate(Object original)
+        public static void Destroy(Object obj)
         {
-            return World.Instantiate(original, null, false);
+            World.Destroy(obj);
         }
 
-        public static void Destroy(Object obj, float t = 0f)
+        public static void DestroyObject(Object obj)
         {
-            World.Destroy(obj, t);
-        }
-
-        public static void DestroyObject(Object obj, float t = 0f)
-        {
-            World.Destroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            World.DestroyNow(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
-
-        internal Object CloneAsset()
-        {
-            Object copy = (Object)MemberwiseClone();
-            copy.m_Name = name + "(Clone)";
-            return copy;
+            World.Destroy(obj);
         }
 
         public static bool operator ==(Object a, Object b)

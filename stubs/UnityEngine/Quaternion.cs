@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public struct Quaternion : IEquatable<Quaternion>
+    public struct Quaternion
     {
         public float x;
         public float y;
@@ -59,10 +59,6 @@ namespace UnityEngine
                 }
                 return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
             }
-            set
-            {
-                this = Euler(value);
-            }
         }
 
         private static float Wrap(float angle)
@@ -75,45 +71,18 @@ namespace UnityEngine
             return angle >= 359.9999f ? 0f : angle;
         }
 
-        public static Quaternion LookRotation(Vector3 forward)
-        {
-            return LookRotation(forward, Vector3.up);
-        }
-
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             Vector3 f = forward.normalized;
-            if (f.sqrMagnitude < 1e-10f)
-            {
-                return identity;
-            }
             Vector3 r = Vector3.Cross(upwards, f);
             if (r.sqrMagnitude < 1e-10f)
             {
-                // Up is parallel to forward: the rotation from +z to forward.
-                return FromToRotation(Vector3.forward, f);
+                // No forward, or up along it (the game turns about z only).
+                return identity;
             }
             r = r.normalized;
             Vector3 u = Vector3.Cross(f, r);
             return FromBasis(r, u, f);
-        }
-
-        public static Quaternion FromToRotation(Vector3 from, Vector3 to)
-        {
-            Vector3 a = from.normalized;
-            Vector3 b = to.normalized;
-            float dot = Vector3.Dot(a, b);
-            if (dot < -0.999999f)
-            {
-                Vector3 axis = Vector3.Cross(Vector3.right, a);
-                if (axis.sqrMagnitude < 1e-6f)
-                {
-                    axis = Vector3.Cross(Vector3.up, a);
-                }
-                return AngleAxis(180f, axis);
-            }
-            Vector3 c = Vector3.Cross(a, b);
-            return Normalize(new Quaternion(c.x, c.y, c.z, 1f + dot));
         }
 
         // Quaternion of the rotation whose matrix has the columns r, u, f.
@@ -150,10 +119,6 @@ namespace UnityEngine
         public static Quaternion Inverse(Quaternion q)
         {
             float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
-            if (n < 1e-12f)
-            {
-                return identity;
-            }
             return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
 
@@ -178,25 +143,6 @@ namespace UnityEngine
             Vector3 u = new Vector3(q.x, q.y, q.z);
             Vector3 t = Vector3.Cross(u, v) * 2f;
             return v + t * q.w + Vector3.Cross(u, t);
-        }
-
-        public static bool operator ==(Quaternion a, Quaternion b)
-        {
-            return Math.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w) > 0.999999f;
-        }
-
-        public static bool operator !=(Quaternion a, Quaternion b)
-        {
-            return !(a == b);
-        }
-
-        public bool Equals(Quaternion o) { return x == o.x && y == o.y && z == o.z && w == o.w; }
-        public override bool Equals(object obj) { return obj is Quaternion && Equals((Quaternion)obj); }
-        public override int GetHashCode() { return HashCode.Combine(x, y, z, w); }
-
-        public override string ToString()
-        {
-            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
         }
     }
 }

@@ -16,11 +16,7 @@ namespace UnityEngine
         {
         }
 
-        public Transform parent
-        {
-            get { return m_Parent; }
-            set { SetParent(value, true); }
-        }
+        public Transform parent { get { return m_Parent; } }
 
         public int childCount { get { return m_Children.Count; } }
 
@@ -44,20 +40,12 @@ namespace UnityEngine
             World.ActivityChanged(m_GameObject, was);
         }
 
-        // Re-parents without lifecycle calls; false when the parent is unchanged or invalid.
+        // Re-parents without lifecycle calls; false when the parent is unchanged.
         internal bool AttachTo(Transform parent, bool worldPositionStays)
         {
             if (parent == m_Parent)
             {
                 return false;
-            }
-            for (Transform p = parent; p != null; p = p.m_Parent)
-            {
-                if (p == this)
-                {
-                    Debug.LogError("SetParent: a transform cannot be parented under itself or its children: " + name);
-                    return false;
-                }
             }
             Vector3 pos = position;
             Quaternion rot = rotation;
@@ -94,29 +82,6 @@ namespace UnityEngine
             return b == 0f ? a : a / b;
         }
 
-        // Swaps this transform for another kind (RectTransform), keeping hierarchy and values.
-        internal void ReplaceWith(Transform other)
-        {
-            other.m_GameObject = m_GameObject;
-            other.m_LocalPosition = m_LocalPosition;
-            other.m_LocalRotation = m_LocalRotation;
-            other.m_LocalScale = m_LocalScale;
-            other.m_Parent = m_Parent;
-            if (m_Parent != null)
-            {
-                m_Parent.m_Children[m_Parent.m_Children.IndexOf(this)] = other;
-            }
-            foreach (Transform child in m_Children)
-            {
-                child.m_Parent = other;
-                other.m_Children.Add(child);
-            }
-            m_Children.Clear();
-            m_GameObject.m_Components[0] = other;
-            m_GameObject.m_Transform = other;
-            m_Destroyed = true;
-        }
-
         public Transform Find(string path)
         {
             Transform current = this;
@@ -145,20 +110,13 @@ namespace UnityEngine
             return m_Parent == null ? World.roots.IndexOf(m_GameObject) : m_Parent.m_Children.IndexOf(this);
         }
 
-        public void SetSiblingIndex(int index)
-        {
-            if (m_Parent == null)
-            {
-                return;
-            }
-            List<Transform> list = m_Parent.m_Children;
-            list.Remove(this);
-            list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-        }
-
         public void SetAsLastSibling()
         {
-            SetSiblingIndex(int.MaxValue);
+            if (m_Parent != null)
+            {
+                m_Parent.m_Children.Remove(this);
+                m_Parent.m_Children.Add(this);
+            }
         }
 
         public Vector3 localPosition

@@ -2,67 +2,44 @@
 // A view names its components and only what cannot be derived; every serialized reference field left out
 // gets a child named after the field carrying the field's type (see the project's contracts).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text.Json;
 
 namespace UnityEngine
 {
     internal static class ViewLoader
     {
-        private const int MaxDepth = 12;
-
         private sealed class Context
         {
             public string file;
-            public GameObject root;
-            public Action<GameObject> onRoot;
-            public readonly List<Deferred> paths = new List<Deferred>();
+            // "/path" references, set once the whole tree is built.
+            public readonly List<Action<GameObject>> paths = new List<Action<GameObject>>();
         }
 
-        private sealed class Deferred
+        internal static GameObject Build(string json, string defaultName, string file)
         {
-            public string path;
-            public Type type;
-            public Action<object> set;
-        }
-
-        internal static GameObject Build(string json, string defaultName, string file, Action<GameObject> onRoot)
-        {
-            JsonDocumentOptions options = new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true };
-            using (JsonDocument doc = JsonDocument.Parse(json, options))
+            using (JsonDocument doc = JsonDocument.Parse(json))
             {
-                Context ctx = new Context { file = file, onRoot = onRoot };
-                GameObject root = BuildObject(doc.RootElement, null, defaultName, null, ctx, 0, new List<Type>());
-                foreach (Deferred d in ctx.paths)
+                Context ctx = new Context { file = file };
+                GameObject root = BuildObject(doc.RootElement, null, defaultName, null, ctx, new List<Type>());
+                foreach (Action<GameObject> setPath in ctx.paths)
                 {
-                    Transform target = d.path == "/" ? root.transform : root.transform.Find(d.path.Substring(1));
-                    object value = target == null ? null : RefOn(target.gameObject, d.type, false);
-                    if (value == null)
-                    {
-                        Debug.LogWarning(ctx.file + ": no " + d.type.Name + " at '" + d.path + "'");
-                    }
-                    d.set(value);
+                    setPath(root);
                 }
                 return root;
             }
         }
 
-        private static GameObject BuildObject(JsonElement spec, Transform parent, string defaultName, Type defaultType, Context ctx, int depth, List<Type> owners)
+        private static GameObject BuildObject(JsonElement spec, Transform parent, string defaultName, Type defaultType, Context ctx, List<Type> owners)
         {
-            if (spec.ValueKind != JsonValueKind.Object)
-            {
-                throw Error(ctx, "an object spec was expected, not " + spec.ValueKind);
-            }
             JsonElement element;
-            string name = spec.TryGetProperty("name", out element) && element.ValueKind == JsonValueKind.String ? element.GetString() : defaultName;
-            GameObject go = NewChild(name, parent, ctx);
-            if (spec.TryGetProperty("active", out element) && element.ValueKind == JsonValueKind.False)
+            string name = spec.TryGetProperty("name", out element) ? element.GetString() : defaultName;
+            GameObject go = NewChild(name, parent);
+            if (spec.TryGetProperty("active", out element) && !element.GetBoolean())
             {
                 go.m_ActiveSelf = false;
             }
@@ -92,28 +69,22 @@ namespace UnityEngine
             {
                 foreach (JsonElement child in element.EnumerateArray())
                 {
-                    BuildObject(child, go.transform, "GameObject", null, ctx, depth + 1, inner);
+                    BuildObject(child, go.transform, "GameObject", null, ctx, inner);
                 }
             }
             JsonElement fields;
-            bool hasFields = spec.TryGetProperty("fields", out fields) && fields.ValueKind == JsonValueKind.Object;
-            Fill(go, comps, hasFields ? (JsonElement?)fields : null, ctx, depth, inner);
+            Fill(go, comps, spec.TryGetProperty("fields", out fields) ? fields : (JsonElement?)null, ctx, inner);
             AddDefaultText(go, comps);
             return go;
         }
 
-        private static GameObject NewChild(string name, Transform parent, Context ctx)
+        private static GameObject NewChild(string name, Transform parent)
         {
             GameObject go = new GameObject(name, true, false);
             if (parent != null)
             {
                 go.m_Transform.m_Parent = parent;
                 parent.m_Children.Add(go.m_Transform);
-            }
-            if (ctx != null && ctx.root == null)
-            {
-                ctx.root = go;
-                ctx.onRoot(go);
             }
             return go;
         }
@@ -129,13 +100,9 @@ namespace UnityEngine
             List<Component> comps = new List<Component>();
             foreach (Type t in types)
             {
-                if (t == typeof(GameObject) || typeof(Transform).IsAssignableFrom(t))
-                {
-                    continue;
-                }
                 Component c = go.AddComponentRaw(t);
                 comps.Add(c);
-                if (IsControl(c) && go.GetComponent(typeof(UnityEngine.UI.Image)) == null)
+                if (IsControl(c))
                 {
                     comps.Add(go.AddComponentRaw(typeof(UnityEngine.UI.Image)));
                 }
@@ -143,70 +110,32 @@ namespace UnityEngine
             return comps;
         }
 
-        // A default control's child "Text" carrying a Text, unless the view already gives one.
+        // A default control's child "Text" carrying a Text.
         private static void AddDefaultText(GameObject go, List<Component> comps)
         {
             if (!comps.Any(IsControl))
             {
                 return;
             }
-            Transform text = DirectChild(go, "Text");
-            GameObject child = text != null ? text.gameObject : NewChild("Text", go.transform, null);
-            if (child.GetComponent(typeof(UnityEngine.UI.Text)) == null)
-            {
-                child.AddComponentRaw(typeof(UnityEngine.UI.Text));
-            }
-        }
-
-        private static Transform DirectChild(GameObject go, string name)
-        {
-            foreach (Transform child in go.m_Transform.m_Children)
-            {
-                if (child.name == name)
-                {
-                    return child;
-                }
-            }
-            return null;
+            NewChild("Text", go.transform).AddComponentRaw(typeof(UnityEngine.UI.Text));
         }
 
         // Sets the fields the view gives, then makes children for the reference fields it leaves out.
-        private static void Fill(GameObject go, List<Component> comps, JsonElement? fields, Context ctx, int depth, List<Type> owners)
+        private static void Fill(GameObject go, List<Component> comps, JsonElement? fields, Context ctx, List<Type> owners)
         {
             HashSet<FieldInfo> given = new HashSet<FieldInfo>();
             if (fields.HasValue)
             {
                 foreach (JsonProperty prop in fields.Value.EnumerateObject())
                 {
-                    bool done = false;
-                    foreach (Component c in comps)
+                    Component c = comps.FirstOrDefault(x => Field(x.GetType(), prop.Name) != null);
+                    if (c == null)
                     {
-                        FieldInfo f = SerializedFields(c.GetType()).FirstOrDefault(x => x.Name == prop.Name);
-                        if (f != null)
-                        {
-                            Assign(c, f, prop.Value, go, ctx, depth, owners);
-                            given.Add(f);
-                            done = true;
-                            break;
-                        }
+                        throw Error(ctx, "no component of '" + go.name + "' has a field '" + prop.Name + "'");
                     }
-                    if (!done)
-                    {
-                        foreach (Component c in comps)
-                        {
-                            PropertyInfo p = c.GetType().GetProperty(prop.Name, BindingFlags.Instance | BindingFlags.Public);
-                            if (p != null && p.CanWrite && p.GetIndexParameters().Length == 0)
-                            {
-                                p.SetValue(c, Convert(prop.Value, p.PropertyType, ctx));
-                                done = true;
-                                break;
-                            }
-                        }
-                    }
-                    if (!done)
-                    {
-                        Debug.LogWarning(ctx.file + ": no component of '" + go.name + "' has a field '" + prop.Name + "'");
-                    }
+                    FieldInfo f = Field(c.GetType(), prop.Name);
+                    Assign(c, f, prop.Value, go, ctx, owners);
+                    given.Add(f);
                 }
             }
             foreach (Component c in comps)
@@ -220,49 +149,38 @@ namespace UnityEngine
                     Type element;
                     if (IsRef(f.FieldType))
                     {
-                        f.SetValue(c, FieldChild(go, f.Name, f.FieldType, ctx, depth + 1, owners));
+                        f.SetValue(c, FieldChild(go, f.Name, f.FieldType, ctx, owners));
                     }
                     else if (IsRefCollection(f.FieldType, out element) && f.GetValue(c) == null)
                     {
-                        f.SetValue(c, MakeCollection(f.FieldType, element, new List<object>()));
+                        f.SetValue(c, Array.CreateInstance(element, 0));
                     }
                 }
             }
         }
 
         // The child named after a field, carrying the field's type and filled in turn (or null where it would recurse).
-        private static object FieldChild(GameObject go, string name, Type type, Context ctx, int depth, List<Type> owners)
+        private static object FieldChild(GameObject go, string name, Type type, Context ctx, List<Type> owners)
         {
             bool component = typeof(Component).IsAssignableFrom(type) && !typeof(Transform).IsAssignableFrom(type);
-            if (depth > MaxDepth || (component && !CanAdd(type)) || owners.Any(o => type.IsAssignableFrom(o)))
+            if ((component && type.IsAbstract) || owners.Any(o => type.IsAssignableFrom(o)))
             {
                 return null;
             }
-            Transform existing = DirectChild(go, name);
-            GameObject child = existing != null ? existing.gameObject : NewChild(name, go.transform, ctx);
+            GameObject child = NewChild(name, go.transform);
             if (!component)
             {
-                return RefOn(child, type, false);
-            }
-            Component found = child.GetComponent(type);
-            if (found != null)
-            {
-                return found;
+                return RefOn(child, type);
             }
             List<Component> comps = AddTypes(child, new List<Type> { type });
             List<Type> inner = new List<Type>(owners) { type };
-            Fill(child, comps, null, ctx, depth, inner);
+            Fill(child, comps, null, ctx, inner);
             AddDefaultText(child, comps);
             return comps[0];
         }
 
-        private static bool CanAdd(Type type)
-        {
-            return !type.IsAbstract && type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour);
-        }
-
         // The GameObject, its transform or its component of the given type.
-        private static object RefOn(GameObject go, Type type, bool add)
+        private static object RefOn(GameObject go, Type type)
         {
             if (type == typeof(GameObject))
             {
@@ -272,39 +190,22 @@ namespace UnityEngine
             {
                 return go.transform;
             }
-            Component c = go.GetComponent(type);
-            if (c == null && add && CanAdd(type))
-            {
-                c = go.AddComponentRaw(type);
-            }
-            return c;
+            return go.GetComponent(type);
         }
 
-        private static void Assign(Component c, FieldInfo f, JsonElement value, GameObject go, Context ctx, int depth, List<Type> owners)
+        private static void Assign(Component c, FieldInfo f, JsonElement value, GameObject go, Context ctx, List<Type> owners)
         {
             Type type = f.FieldType;
             Type element;
-            if (value.ValueKind == JsonValueKind.Null)
-            {
-                if (!type.IsValueType)
-                {
-                    f.SetValue(c, null);
-                }
-                return;
-            }
             if (IsRef(type))
             {
-                f.SetValue(c, Reference(value, type, go, f.Name, ctx, depth + 1, owners, v => f.SetValue(c, v)));
+                f.SetValue(c, Reference(value, type, go, f.Name, ctx, owners, v => f.SetValue(c, v)));
             }
             else if (IsRefCollection(type, out element))
             {
-                if (value.ValueKind != JsonValueKind.Number && value.ValueKind != JsonValueKind.Array)
-                {
-                    throw Error(ctx, "field '" + f.Name + "' wants a number or an array");
-                }
                 bool counted = value.ValueKind == JsonValueKind.Number;
                 int count = counted ? value.GetInt32() : value.GetArrayLength();
-                IList collection = (IList)MakeCollection(type, element, Enumerable.Repeat<object>(null, count).ToList());
+                Array collection = Array.CreateInstance(element, count);
                 for (int i = 0; i < count; i++)
                 {
                     int index = i;
@@ -312,11 +213,11 @@ namespace UnityEngine
                     if (counted || (item.ValueKind == JsonValueKind.String && !item.GetString().Contains('/')))
                     {
                         string childName = counted ? f.Name + i : item.GetString();
-                        collection[i] = FieldChild(go, childName, element, ctx, depth + 1, owners);
+                        collection.SetValue(FieldChild(go, childName, element, ctx, owners), i);
                     }
                     else
                     {
-                        collection[i] = Reference(item, element, go, f.Name + i, ctx, depth + 1, owners, v => collection[index] = v);
+                        collection.SetValue(Reference(item, element, go, f.Name + i, ctx, owners, v => collection.SetValue(v, index)), i);
                     }
                 }
                 f.SetValue(c, collection);
@@ -328,41 +229,26 @@ namespace UnityEngine
         }
 
         // A reference given as a spec object, a "/path" inside this view or the name of another view.
-        private static object Reference(JsonElement value, Type type, GameObject go, string name, Context ctx, int depth, List<Type> owners, Action<object> setLater)
+        private static object Reference(JsonElement value, Type type, GameObject go, string name, Context ctx, List<Type> owners, Action<object> setLater)
         {
-            switch (value.ValueKind)
+            if (value.ValueKind == JsonValueKind.Object)
             {
-                case JsonValueKind.Null:
-                    return null;
-                case JsonValueKind.Object:
-                {
-                    bool component = typeof(Component).IsAssignableFrom(type) && !typeof(Transform).IsAssignableFrom(type);
-                    GameObject child = BuildObject(value, go.transform, name, component && CanAdd(type) ? type : null, ctx, depth, owners);
-                    return RefOn(child, type, true);
-                }
-                case JsonValueKind.String:
-                {
-                    string s = value.GetString();
-                    if (s.StartsWith("/", StringComparison.Ordinal))
-                    {
-                        ctx.paths.Add(new Deferred { path = s, type = type, set = setLater });
-                        return null;
-                    }
-                    GameObject view = Resources.LoadView(s);
-                    if (view == null)
-                    {
-                        throw Error(ctx, "no view 'Resources/" + s + ".json' for '" + name + "'");
-                    }
-                    object found = RefOn(view, type, false);
-                    if (found == null)
-                    {
-                        throw Error(ctx, "the view '" + s + "' has no " + type.Name + " on its root");
-                    }
-                    return found;
-                }
-                default:
-                    throw Error(ctx, "'" + name + "' wants a spec object, a \"/path\" or a view name");
+                bool component = typeof(Component).IsAssignableFrom(type) && !typeof(Transform).IsAssignableFrom(type);
+                GameObject child = BuildObject(value, go.transform, name, component && !type.IsAbstract ? type : null, ctx, owners);
+                return RefOn(child, type);
             }
+            string s = value.GetString();
+            if (s.StartsWith("/", StringComparison.Ordinal))
+            {
+                ctx.paths.Add(root => setLater(RefOn(root.transform.Find(s.Substring(1)).gameObject, type)));
+                return null;
+            }
+            GameObject view = Resources.LoadView(s);
+            if (view == null)
+            {
+                throw Error(ctx, "no view 'Resources/" + s + ".json' for '" + name + "'");
+            }
+            return RefOn(view, type);
         }
 
         private static bool IsRef(Type type)
@@ -370,137 +256,56 @@ namespace UnityEngine
             return type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
         }
 
+        // An array of GameObjects or components.
         private static bool IsRefCollection(Type type, out Type element)
         {
-            element = ElementType(type);
+            element = type.IsArray ? type.GetElementType() : null;
             return element != null && IsRef(element);
         }
 
-        private static Type ElementType(Type type)
-        {
-            if (type.IsArray)
-            {
-                return type.GetElementType();
-            }
-            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                return type.GetGenericArguments()[0];
-            }
-            return null;
-        }
-
-        private static object MakeCollection(Type type, Type element, List<object> items)
-        {
-            if (type.IsArray)
-            {
-                Array array = Array.CreateInstance(element, items.Count);
-                for (int i = 0; i < items.Count; i++)
-                {
-                    array.SetValue(items[i], i);
-                }
-                return array;
-            }
-            IList list = (IList)Activator.CreateInstance(type);
-            foreach (object item in items)
-            {
-                list.Add(item);
-            }
-            return list;
-        }
-
-        // Plain values: numbers, bools, strings, enums, colours, vectors, named assets, arrays and lists, nested classes.
+        // Plain values: numbers, strings, hex colours, vectors, named assets, arrays and lists of them.
         private static object Convert(JsonElement v, Type type, Context ctx)
         {
-            if (v.ValueKind == JsonValueKind.Null)
-            {
-                return type.IsValueType ? Activator.CreateInstance(type) : null;
-            }
             if (type == typeof(string))
             {
-                return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
+                return v.GetString();
             }
-            if (type == typeof(bool))
+            if (type.IsPrimitive)
             {
-                return v.GetBoolean();
-            }
-            if (type.IsEnum)
-            {
-                return v.ValueKind == JsonValueKind.String ? Enum.Parse(type, v.GetString(), true) : Enum.ToObject(type, v.GetInt64());
-            }
-            if (type.IsPrimitive || type == typeof(decimal))
-            {
-                string text = v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
-                return System.Convert.ChangeType(double.Parse(text, CultureInfo.InvariantCulture), type, CultureInfo.InvariantCulture);
+                return System.Convert.ChangeType(v.GetDouble(), type, CultureInfo.InvariantCulture);
             }
             if (type == typeof(Color))
             {
-                return v.ValueKind == JsonValueKind.String ? HexColor(v.GetString(), ctx) : ToColor(Floats(v));
-            }
-            if (type == typeof(Vector2))
-            {
-                float[] f = Floats(v);
-                return new Vector2(f[0], f[1]);
+                int rgb = int.Parse(v.GetString().TrimStart('#'), NumberStyles.HexNumber, CultureInfo.InvariantCulture);
+                return new Color((rgb >> 16 & 255) / 255f, (rgb >> 8 & 255) / 255f, (rgb & 255) / 255f);
             }
             if (type == typeof(Vector3))
             {
-                float[] f = Floats(v);
-                return new Vector3(f[0], f[1], f.Length > 2 ? f[2] : 0f);
+                float[] f = v.EnumerateArray().Select(x => x.GetSingle()).ToArray();
+                return new Vector3(f[0], f[1], f[2]);
             }
             if (typeof(Object).IsAssignableFrom(type))
             {
                 return Resources.Load(v.GetString(), type);
             }
-            Type element = ElementType(type);
-            if (element != null)
+            if (type.IsArray)
             {
-                List<object> items = v.EnumerateArray().Select(item => Convert(item, element, ctx)).ToList();
-                return MakeCollection(type, element, items);
-            }
-            if (v.ValueKind == JsonValueKind.Object)
-            {
-                object obj = type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null
-                    ? RuntimeHelpers.GetUninitializedObject(type)
-                    : Activator.CreateInstance(type, true);
-                foreach (JsonProperty prop in v.EnumerateObject())
+                Array array = Array.CreateInstance(type.GetElementType(), v.GetArrayLength());
+                for (int i = 0; i < array.Length; i++)
                 {
-                    FieldInfo f = SerializedFields(type).FirstOrDefault(x => x.Name == prop.Name);
-                    if (f == null)
-                    {
-                        throw Error(ctx, type.Name + " has no field '" + prop.Name + "'");
-                    }
-                    f.SetValue(obj, Convert(prop.Value, f.FieldType, ctx));
+                    array.SetValue(Convert(v[i], type.GetElementType(), ctx), i);
                 }
-                return obj;
+                return array;
             }
             throw Error(ctx, "cannot read " + v.GetRawText() + " as " + type.Name);
         }
 
-        private static float[] Floats(JsonElement v)
-        {
-            return v.EnumerateArray().Select(x => x.GetSingle()).ToArray();
-        }
-
-        private static Color ToColor(float[] f)
-        {
-            return new Color(f[0], f[1], f[2], f.Length > 3 ? f[3] : 1f);
-        }
-
-        private static Color HexColor(string hex, Context ctx)
-        {
-            string h = hex.TrimStart('#');
-            if (h.Length != 6 && h.Length != 8)
-            {
-                throw Error(ctx, "bad colour '" + hex + "'");
-            }
-            float[] f = new float[h.Length / 2];
-            for (int i = 0; i < f.Length; i++)
-            {
-                f[i] = int.Parse(h.Substring(i * 2, 2), NumberStyles.HexNumber, CultureInfo.InvariantCulture) / 255f;
-            }
-            return ToColor(f);
-        }
-
         private static readonly Dictionary<Type, FieldInfo[]> s_Fields = new Dictionary<Type, FieldInfo[]>();
+
+        private static FieldInfo Field(Type type, string name)
+        {
+            return SerializedFields(type).FirstOrDefault(x => x.Name == name);
+        }
 
         // Public instance fields and [SerializeField] ones, base classes first; a hidden field gives way.
         internal static FieldInfo[] SerializedFields(Type type)
@@ -535,71 +340,26 @@ namespace UnityEngine
 
         // ---- component types by name ----
 
-        private static Dictionary<string, List<Type>> s_Types;
+        private static ILookup<string, Type> s_Types;
         private static int s_AssemblyCount;
 
+        // A component type by its name or full name.
         private static Type ResolveType(string name, Context ctx)
-        {
-            if (name == "GameObject")
-            {
-                return typeof(GameObject);
-            }
-            Type found = Lookup(name);
-            if (found == null)
-            {
-                LoadReferencedAssemblies();
-                found = Lookup(name);
-            }
-            if (found == null)
-            {
-                throw Error(ctx, "unknown component type '" + name + "'");
-            }
-            return found;
-        }
-
-        private static Type Lookup(string name)
         {
             Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
             if (s_Types == null || s_AssemblyCount != assemblies.Length)
             {
                 s_AssemblyCount = assemblies.Length;
-                s_Types = new Dictionary<string, List<Type>>();
-                foreach (Assembly a in assemblies)
-                {
-                    foreach (Type t in TypesOf(a))
-                    {
-                        if (typeof(Component).IsAssignableFrom(t))
-                        {
-                            Add(t.Name, t);
-                            Add(t.FullName, t);
-                        }
-                    }
-                }
+                s_Types = assemblies.SelectMany(TypesOf).Where(t => typeof(Component).IsAssignableFrom(t))
+                    .SelectMany(t => new[] { t.Name, t.FullName }.Distinct().Select(key => new KeyValuePair<string, Type>(key, t)))
+                    .ToLookup(p => p.Key, p => p.Value);
             }
-            List<Type> list;
-            if (!s_Types.TryGetValue(name, out list))
+            Type[] found = s_Types[name].ToArray();
+            if (found.Length != 1)
             {
-                return null;
+                throw Error(ctx, (found.Length == 0 ? "unknown" : "ambiguous") + " component type '" + name + "'");
             }
-            if (list.Count > 1)
-            {
-                throw new InvalidDataException("ambiguous component type '" + name + "': " + string.Join(", ", list.Select(t => t.FullName)));
-            }
-            return list[0];
-        }
-
-        private static void Add(string key, Type t)
-        {
-            List<Type> list;
-            if (!s_Types.TryGetValue(key, out list))
-            {
-                list = new List<Type>();
-                s_Types[key] = list;
-            }
-            if (!list.Contains(t))
-            {
-                list.Add(t);
-            }
+            return found[0];
         }
 
         private static IEnumerable<Type> TypesOf(Assembly a)
@@ -618,35 +378,9 @@ namespace UnityEngine
             }
         }
 
-        // Loads the assemblies that the loaded ones reference, so that game types can be named before first use.
-        private static void LoadReferencedAssemblies()
-        {
-            HashSet<string> loaded = new HashSet<string>(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetName().Name));
-            Queue<Assembly> queue = new Queue<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
-            while (queue.Count > 0)
-            {
-                foreach (AssemblyName reference in queue.Dequeue().GetReferencedAssemblies())
-                {
-                    string n = reference.Name;
-                    if (loaded.Contains(n) || n.StartsWith("System", StringComparison.Ordinal) || n.StartsWith("Microsoft", StringComparison.Ordinal) || n == "netstandard" || n == "mscorlib")
-                    {
-                        continue;
-                    }
-                    loaded.Add(n);
-                    try
-                    {
-                        queue.Enqueue(Assembly.Load(reference));
-                    }
-                    catch (Exception)
-                    {
-                    }
-                }
-            }
-        }
-
         private static Exception Error(Context ctx, string message)
         {
-            return new InvalidDataException((ctx == null ? "view" : ctx.file) + ": " + message);
+            return new InvalidDataException(ctx.file + ": " + message);
         }
     }
 }

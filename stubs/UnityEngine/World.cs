@@ -12,8 +12,7 @@ namespace UnityEngine
         // Awoken, live behaviours in the order they woke.
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<Object> destroyQueue = new List<Object>();
-        internal static readonly List<KeyValuePair<Object, float>> delayedDestroys = new List<KeyValuePair<Object, float>>();
+        internal static readonly List<GameObject> destroyQueue = new List<GameObject>();
 
         // ---- lifecycle methods, found by reflection (most derived declaration wins) ----
 
@@ -65,20 +64,13 @@ namespace UnityEngine
             {
                 return;
             }
-            object result;
             try
             {
-                result = m.Invoke(b, null);
+                m.Invoke(b, null);
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogException(e.InnerException ?? e);
-                return;
-            }
-            IEnumerator routine = result as IEnumerator;
-            if (routine != null)
-            {
-                StartCoroutine(b, routine);
+                Debug.LogException(e.InnerException);
             }
         }
 
@@ -221,10 +213,6 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            if (routine == null)
-            {
-                throw new ArgumentNullException(nameof(routine));
-            }
             if (owner.m_Destroyed || !owner.m_GameObject.m_InScene || !owner.m_GameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
@@ -236,88 +224,39 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine routine, IEnumerator enumerator)
-        {
-            foreach (Coroutine c in coroutines)
-            {
-                if (c.m_Owner == owner && !c.m_Done && (c == routine || (enumerator != null && c.m_Routine == enumerator)))
-                {
-                    Stop(c);
-                }
-            }
-        }
-
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine c in coroutines)
             {
                 if (c.m_Owner == owner)
                 {
-                    Stop(c);
+                    c.m_Done = true;
                 }
             }
         }
 
-        private static void Stop(Coroutine c)
-        {
-            c.m_Done = true;
-            c.m_Stack.Clear();
-        }
-
-        // Runs the coroutine until it yields something to wait for, or ends.
+        // Runs the coroutine to its next yield; a WaitForSeconds makes it wait that long, anything else a frame.
         private static void Advance(Coroutine c)
         {
+            c.m_WaitFrame = Time.frameCount;
             c.m_WaitSeconds = -1f;
-            c.m_WaitFor = null;
-            while (!c.m_Done)
+            bool moved;
+            try
             {
-                if (c.m_Stack.Count == 0)
-                {
-                    c.m_Done = true;
-                    return;
-                }
-                IEnumerator top = c.m_Stack.Peek();
-                bool moved;
-                try
-                {
-                    moved = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    Stop(c);
-                    return;
-                }
-                if (c.m_Done)
-                {
-                    return;
-                }
-                if (!moved)
-                {
-                    c.m_Stack.Pop();
-                    continue;
-                }
-                object current = top.Current;
-                c.m_WaitFrame = Time.frameCount;
-                if (current is IEnumerator nested)
-                {
-                    c.m_Stack.Push(nested);
-                    continue;
-                }
-                if (current is WaitForSeconds wait)
-                {
-                    c.m_WaitSeconds = wait.m_Seconds;
-                    return;
-                }
-                if (current is Coroutine other)
-                {
-                    if (other.m_Done)
-                    {
-                        continue;
-                    }
-                    c.m_WaitFor = other;
-                }
-                return;
+                moved = c.m_Routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                moved = false;
+            }
+            if (!moved)
+            {
+                c.m_Done = true;
+            }
+            else if (c.m_Routine.Current is WaitForSeconds wait)
+            {
+                c.m_WaitSeconds = wait.m_Seconds;
             }
         }
 
@@ -329,121 +268,49 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (c.m_WaitFor != null)
-                {
-                    if (c.m_WaitFor.m_Done)
-                    {
-                        Advance(c);
-                    }
-                }
-                else if (c.m_WaitSeconds >= 0f)
+                if (c.m_WaitSeconds >= 0f)
                 {
                     c.m_WaitSeconds -= Time.deltaTime;
-                    if (c.m_WaitSeconds <= 1e-5f)
+                    if (c.m_WaitSeconds > 1e-5f)
                     {
-                        Advance(c);
+                        continue;
                     }
                 }
-                else
-                {
-                    Advance(c);
-                }
+                Advance(c);
             }
             coroutines.RemoveAll(c => c.m_Done);
         }
 
         // ---- destruction ----
 
-        internal static void Destroy(Object obj, float t)
+        internal static void Destroy(Object obj)
         {
-            if (obj == null)
+            GameObject go = (GameObject)obj;
+            if (go != null && !destroyQueue.Contains(go))
             {
-                return;
-            }
-            if (t > 0f)
-            {
-                delayedDestroys.Add(new KeyValuePair<Object, float>(obj, t));
-            }
-            else if (!destroyQueue.Contains(obj))
-            {
-                destroyQueue.Add(obj);
-            }
-        }
-
-        internal static void CountDownDelayedDestroys()
-        {
-            for (int i = 0; i < delayedDestroys.Count; i++)
-            {
-                KeyValuePair<Object, float> d = delayedDestroys[i];
-                float left = d.Value - Time.deltaTime;
-                if (left <= 1e-5f)
-                {
-                    Destroy(d.Key, 0f);
-                    delayedDestroys.RemoveAt(i--);
-                }
-                else
-                {
-                    delayedDestroys[i] = new KeyValuePair<Object, float>(d.Key, left);
-                }
+                destroyQueue.Add(go);
             }
         }
 
         internal static void EndDestroyed()
         {
-            for (int guard = 0; destroyQueue.Count > 0 && guard < 100; guard++)
+            while (destroyQueue.Count > 0)
             {
-                Object[] batch = destroyQueue.ToArray();
+                GameObject[] batch = destroyQueue.ToArray();
                 destroyQueue.Clear();
-                foreach (Object obj in batch)
+                foreach (GameObject go in batch)
                 {
-                    DestroyNow(obj);
+                    DestroyNow(go);
                 }
             }
         }
 
-        internal static void DestroyNow(Object obj)
+        private static void DestroyNow(GameObject go)
         {
-            if (obj == null)
+            if (go == null)
             {
                 return;
             }
-            GameObject go = obj as GameObject;
-            if (go != null)
-            {
-                DestroyGameObject(go);
-                return;
-            }
-            Component component = obj as Component;
-            if (component == null)
-            {
-                obj.m_Destroyed = true;
-                return;
-            }
-            if (component is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not allowed: " + component.name);
-                return;
-            }
-            MonoBehaviour b = component as MonoBehaviour;
-            if (b != null)
-            {
-                StopAllCoroutines(b);
-                if (component.m_GameObject.m_InScene)
-                {
-                    Disable(b);
-                    if (b.m_Awoken)
-                    {
-                        Call(b, MethodsOf(b.GetType()).onDestroy);
-                    }
-                }
-                behaviours.Remove(b);
-            }
-            component.m_GameObject.m_Components.Remove(component);
-            component.m_Destroyed = true;
-        }
-
-        private static void DestroyGameObject(GameObject go)
-        {
             List<GameObject> tree = new List<GameObject>();
             Collect(go, tree);
             if (go.m_InScene)
@@ -467,10 +334,6 @@ namespace UnityEngine
                         }
                     }
                 }
-            }
-            if (go.m_Destroyed)
-            {
-                return;
             }
             Transform t = go.m_Transform;
             if (t.m_Parent != null)
@@ -521,7 +384,6 @@ namespace UnityEngine
             behaviours.Clear();
             coroutines.Clear();
             destroyQueue.Clear();
-            delayedDestroys.Clear();
         }
     }
 }
