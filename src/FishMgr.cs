@@ -108,13 +108,14 @@ namespace SydaTia.Game
 
         /// <summary>
         /// A caught fish leaves the water and is hauled up to the boat over dur, then removed. The
-        /// catch is recorded: fish exp, and the first catch of a species gives an unclaimed star
+        /// catch is recorded: fish exp (OnGainExp), and the first catch of a species gives an unclaimed star
         /// and OnCatchNewFish.
         /// </summary>
         public void GetFish(Fish fish, bool needface, float dur)
         {
             if (DataClassHandler<GameData>.data.fishData.AddCatch(TDFishTable.GetData(fish.GetID())))
                 TSingleton<EventSystem>.S.Send(EventID.OnCatchNewFish, fish.GetID());
+            TSingleton<EventSystem>.S.Send(EventID.OnGainExp);
             fish.modelMove.SteerAgent.enabled = false;
             Transform trs = fish.modelCtrl.TrsModel;
             if (needface)

@@ -52,8 +52,13 @@ namespace Tests
             Assert.Equal("4%", TextOf("CompassPanel/m_ItemNewGame/txtBonus"));
             Run("click CompassPanel/m_ItemNewGame/btnNewGame");
             Assert.Equal(new[] { "2", "2", "7", "4%" }, new[] { "Stars", "NowExp", "TotalAdding", "Bonus" }.Select(t => TextOf("NewGamePanel/m_Txt" + t)));
+            Vector3 p = FishMgr.S.Fishs.First(f => f.isUnderWater).modelCtrl.TrsModel.position;
+            Run(System.FormattableString.Invariant($"tap {p.x} {p.y}"));
+            int exp = data.fishData.totalFishExp;
+            Assert.True(exp > 7);
+            Assert.Equal(exp.ToString(), TextOf("NewGamePanel/m_TxtTotalAdding"));
             Run("click NewGamePanel/m_NewGameButton", "wait 1");
-            Assert.Equal((1, "0", "9", 9, 0), (data.nowLevel, Coins, Gems, data.fishData.enableFishExp, data.fishData.totalFishExp));
+            Assert.Equal((1, "0", "9", 2 + exp, 0), (data.nowLevel, Coins, Gems, data.fishData.enableFishExp, data.fishData.totalFishExp));
             Assert.Equal((1, 3), (data.crewData.Crews().Count, data.equipData.GetEquipInfo(1).ownPiece));
             Assert.False(IsOpen(UIID.NewGamePanel) || IsOpen(UIID.CompassPanel));
         }
