@@ -80,13 +80,15 @@ namespace Tests
             Assert.Single(data.boxData.GetBoxes());
             ClickEntry(0);
             Assert.Equal("$250", TextOf("MotivationPanel/m_GroupMoney/txtVal"));
-            Run("click MotivationPanel/m_GroupMoney/btnClaim", "click MotivationPanel/m_BtnClose", "wait 1");
+            Run("click MotivationPanel/m_BtnClaim", "wait 1");
+            Assert.False(IsOpen(UIID.MotivationPanel));
             Assert.Equal("250", PlayerInfoMgr.playerCoins.ToString());
             Assert.Empty(data.boxData.GetBoxes());
             Run("wait 120");
             Assert.Equal(new[] { 0, 0, 1 }, data.boxData.GetBoxes().Select(b => b.type).OrderBy(t => t));
             ClickEntry(BoxIndex(1));
-            Run("click MotivationPanel/m_GroupMoney/btnClaim", "click MotivationPanel/m_BtnClose", "wait 1");
+            Run("click MotivationPanel/m_BtnClaim", "wait 1");
+            Assert.False(IsOpen(UIID.MotivationPanel));
             Assert.Equal("5", Gems);
             Run("wait 120");
             BoxDataRecorder box = data.boxData.GetBoxes()[BoxIndex(2)];
@@ -94,8 +96,9 @@ namespace Tests
             box.leftTime = (GameExtensions.CurrentTimeMillis() + (row.unlockTime - 125) * 1000L).ToString();
             PlayerInfoMgr.AddGems(30);
             ClickEntry(BoxIndex(2));
-            Assert.Equal("Open for " + (row.unlockDiamond - 2), TextOf("MotivationPanel/m_GroupItem/btnClaim/Text"));
-            Run("click MotivationPanel/m_GroupItem/btnClaim");
+            Assert.Equal("Open for " + (row.unlockDiamond - 2), TextOf("MotivationPanel/m_BtnClaim/Text"));
+            Run("click MotivationPanel/m_BtnClaim", "wait 1");
+            Assert.False(IsOpen(UIID.MotivationPanel));
             Assert.Equal((35 - row.unlockDiamond + 2).ToString(), Gems);
             Assert.True(IsOpen(UIID.EquipBoxPanel));
         }
@@ -109,7 +112,7 @@ namespace Tests
             int entries = Entries().Length;
             ClickEntry(0);
             Assert.Equal(TDLanguageTable.Get(TDFishTable.GetData(id).fishName), TextOf("MotivationPanel/m_GroupFish/txtName"));
-            Run("click MotivationPanel/m_GroupFish/btnClaim", "click MotivationPanel/m_BtnClose", "wait 1");
+            Run("click MotivationPanel/m_BtnClaim", "wait 1");
             Assert.DoesNotContain(id, data.fishData.GetUnClaimFishIds());
             Assert.Equal(TDFishTable.GetData(id).fishStar, data.fishData.CalcTotalStar());
             Assert.Equal(entries - 1, Entries().Length);
@@ -129,7 +132,7 @@ namespace Tests
                     Tap(fish);
             }
             Assert.Equal("OK", TextOf("GamingPanel/m_TxtTaskProgess"));
-            Run("click GamingPanel/m_BtnTask", "click MotivationPanel/m_GroupSlider/btnClaim", "click MotivationPanel/m_BtnClose", "wait 1");
+            Run("click GamingPanel/m_BtnTask", "click MotivationPanel/m_BtnClaim", "wait 1");
             Assert.Equal("5", Gems);
             Assert.Equal(1, data.taskData.GetCurrentTaskList()[0].id);
             Assert.Equal("#2", TextOf("GamingPanel/m_TxtTaskProgess"));
@@ -164,7 +167,9 @@ namespace Tests
                 Run("click WheelPanel/m_BtnClose");
                 ClickEntry(0);
                 Assert.Equal("2X Spin Bonus", TextOf("MotivationPanel/m_GroupSpin/txtName"));
-                Run("click MotivationPanel/m_BtnClose", "wait 300");
+                Run("click MotivationPanel/m_BtnClaim", "wait 1");
+                Assert.False(IsOpen(UIID.MotivationPanel));
+                Run("wait 300");
                 Assert.Equal(1, (int)data.spinBonusRate);
                 Assert.Equal(data.boxData.GetBoxes().Count, Entries().Length);
             }
