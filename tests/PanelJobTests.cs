@@ -130,7 +130,7 @@ namespace Tests
             PlayerInfoMgr.AddCoins(2500);
             Assert.Equal("$2500", TextOf("GameInfoPanel/m_TxtCoins"));
             Assert.Equal(0.5f, Find("GameInfoPanel/m_CoinSlider").GetComponent<Slider>().value);
-            Run("click GamingPanel/m_BtnShop", "click BonusPanel/DailyGiftItem/m_DailyButton");
+            Run("click GamingPanel/m_BtnShop", "wait 1", "click BonusPanel/DailyGiftItem/m_DailyButton");
             Assert.Equal("0", TextOf("GameInfoPanel/m_TxtGems"));
             Run("wait 3");
             Assert.InRange(int.Parse(TextOf("GameInfoPanel/m_TxtGems")), 6, 8);

@@ -47,8 +47,10 @@ namespace Tests
             Assert.Single(data.crewData.Crews());
             Assert.Equal(gems - 15 - 50 - 10, Gems);
 
-            Run("click BonusPanel/DailyGiftItem/m_DailyButton", "wait 2");
+            Assert.False(Clickable("BonusPanel/DailyGiftItem/m_DailyButton"));
+            Run("wait 1", "click BonusPanel/DailyGiftItem/m_DailyButton", "wait 2");
             Assert.InRange(Gems - (gems - 75), 6, 8);
+            Run("click BonusPanel/m_BtnClose", "wait 1", "click GamingPanel/m_BtnShop");
             Assert.False(Clickable("BonusPanel/DailyGiftItem/m_DailyButton"));
             data.SetLastGiftTime((long.Parse(GameExtensions.GetTimeStamp()) - 24 * 3600 * 1000L).ToString());
             Run("wait 1.1");
@@ -81,7 +83,7 @@ namespace Tests
             EquipInfo item = EquipMgr.S.GetEquipInfoById(1);
             Assert.Equal(1, item.level);
             EquipMgr.S.SwitchEquip(item);
-            Assert.Equal("Lv.1", TextOf("GamingPanel/m_ScrollGroup/m_EquipRoot/m_Equips0/m_LevelText"));
+            Assert.Equal("Lv.1", TextOf("GamingPanel/m_ScrollGroup/m_EquipRoot/m_Equips0/m_HasRoot/m_LevelText"));
         }
 
         [Fact]
@@ -151,6 +153,7 @@ namespace Tests
             Assert.Equal(1, EquipMgr.S.GetEquipedList()[0]);
             Run("click GamingPanel/m_ScrollGroup/m_EquipRoot/m_Equips0/m_IconBtn", "click EquipPanel/m_BtnUnEquip");
             Assert.Equal(-1, EquipMgr.S.GetEquipedList()[0]);
+            Assert.False(Example.Program.Find("GamingPanel/m_ScrollGroup/m_EquipRoot/m_Equips0/m_HasRoot").activeSelf);
         }
 
         [Fact]
