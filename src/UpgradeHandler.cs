@@ -32,6 +32,9 @@ namespace SydaTia.Game
                 CoreEffectData effData = GameData.data.coreData.GetCoreEffData(m_DataConf.id);
 
                 Ixberex.BigInteger cost = FormulaCaculator.CalcFormulaVal(m_DataConf.formulald, effData == null ? 0 : effData.effLvl, m_DataConf.PriceFloats);
+                // Skill 1038's discount, as the button shows it.
+                var percent = (100 - float.Parse(SkillMgr.S.GetValueById(1038).ToString()))/100f;
+                cost = cost * (int)(percent * 100) / 100;
 
                 if (PlayerInfoMgr.AddCoins(-1 * cost))
                 {

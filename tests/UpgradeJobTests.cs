@@ -102,6 +102,24 @@ namespace Tests
         }
 
         [Fact]
+        public void CrewPriceDiscountsAreChargedAsShown()
+        {
+            data.crewData.AddCrewById(4);
+            StartGame();
+            PlayerInfoMgr.AddCoins(48);
+            Run("click GamingPanel/Boat/m_BgButton");
+            Assert.Equal("$47", TextOf(Row + "priceText"));
+            Run("click " + Row + "btnConfirm");
+            Assert.Equal("1", PlayerInfoMgr.playerCoins.ToString());
+            PlayerInfoMgr.AddCoins(1879);
+            Run("click GamingPanel/GamingPanel_CrewGroup/m_CrewBtn", "click UpgradePanel/ToggleBoat/m_ToggleButton");
+            Assert.Equal("1.88\nK", TextOf("UpgradePanel/m_GroupScroll/m_BtnBreakthrough/m_PriceText"));
+            Run("click UpgradePanel/m_GroupScroll/m_BtnBreakthrough/m_Button");
+            Assert.Equal(1, data.coreData.coreLvl);
+            Assert.Equal("0", PlayerInfoMgr.playerCoins.ToString());
+        }
+
+        [Fact]
         public void UpgradePanelTabsBreakthroughsRowsAndItemChooseMode()
         {
             StartGame();
