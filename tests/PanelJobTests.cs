@@ -74,18 +74,20 @@ namespace Tests
             Assert.Equal("Not caught", TextOf("ArchivePanel/m_ItemRoot/9/Caught"));
         }
 
-        [Fact]
-        public void SignDayThreeAdDoubledGivesGemsAndBoxes()
+        [Theory]
+        [InlineData("m_GetButton", 1)]
+        [InlineData("m_ADButton", 2)]
+        public void SignDayThreeGivesGemsAndBoxesAdDoubled(string button, int times)
         {
             DataClassHandler<WeekSignState>.data.signAbleIndex = 2;
             data.coreData.GetCoreEffData(1).effLvl = 5;
             StartGame();
             Run("click GamingPanel/Boat/m_BgButton", "click GamingPanel/m_ScrollGroup/m_CloseBtn", "wait 1");
-            Run("click SignPanel/m_Signs2/m_GetButton", "wait 1", "click GetItemPanel/m_ADButton", "wait 1");
+            Run("click SignPanel/m_Signs2/m_GetButton", "wait 1", "click GetItemPanel/" + button, "wait 1");
             Assert.True(IsOpen(UIID.EquipBoxPanel));
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < times; i++)
                 Run("click EquipBoxPanel/m_BtnCloseMask", "click EquipBoxPanel/m_BtnCloseMask", "wait 1");
-            Assert.Equal(("40", 8, 3), (Gems, data.equipData.equips.Sum(e => e.ownPiece), SignSystem.S.weekSignState.signAbleIndex));
+            Assert.Equal(((20 * times).ToString(), 4 * times, 3), (Gems, data.equipData.equips.Sum(e => e.ownPiece), SignSystem.S.weekSignState.signAbleIndex));
             Assert.False(IsOpen(UIID.GetItemPanel) || IsOpen(UIID.EquipBoxPanel) || IsOpen(UIID.SignPanel));
         }
 
