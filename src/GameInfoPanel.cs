@@ -36,6 +36,7 @@ namespace SydaTia.Game
             TSingleton<EventSystem>.S.Register(EventID.RefeshEquip, UpdateEquip);
             TSingleton<EventSystem>.S.Register(EventID.OnMapLevelUp, OnLevelUp);
             TSingleton<EventSystem>.S.Register(EventID.SwitchLevelComplete, SwitchLevelComplete);
+            TSingleton<EventSystem>.S.Register(EventID.NewGame, SwitchLevelComplete);
             TSingleton<EventSystem>.S.Register(EventID.OnGemFly, OnGemFly);
         }
 
@@ -73,6 +74,7 @@ namespace SydaTia.Game
             // row is unlocked.
             if (DataClassHandler<GameData>.data.nowLevel < TDMapTable.count)
             {
+                m_CoinSlider.gameObject.SetActive(true);
                 if (TDMapTable.GetCostByIndex(DataClassHandler<GameData>.data.nowLevel) >= DataClassHandler<GameData>.data.GetCoins())
                 {
                     // Scaling by 1,000,000 before integer division keeps six decimals. For
@@ -190,6 +192,7 @@ namespace SydaTia.Game
             TSingleton<EventSystem>.S.UnRegister(EventID.RefeshEquip, UpdateEquip);
             TSingleton<EventSystem>.S.UnRegister(EventID.OnMapLevelUp, OnLevelUp);
             TSingleton<EventSystem>.S.UnRegister(EventID.SwitchLevelComplete, SwitchLevelComplete);
+            TSingleton<EventSystem>.S.UnRegister(EventID.NewGame, SwitchLevelComplete);
             TSingleton<EventSystem>.S.UnRegister(EventID.OnGemFly, OnGemFly);
 
 
@@ -208,7 +211,8 @@ namespace SydaTia.Game
 
         private void SwitchLevelComplete(int key, params object[] param)
         {
-
+            UpdateCoins(0);
+            UpdateFishIcon(0);
         }
     }
 }

@@ -29,7 +29,7 @@ namespace Tests
             Assert.Equal((2, "1000", true), (data.nowLevel, Coins, IsOpen(UIID.LoadingPanel)));
             Run("wait 2");
             Assert.False(IsOpen(UIID.LoadingPanel) || IsOpen(UIID.CompassPanel));
-            Assert.Equal("Coral Reef", TextOf("GameInfoPanel/m_MapName"));
+            Assert.Equal(("Coral Reef", 0.005f), (TextOf("GameInfoPanel/m_MapName"), Find("GameInfoPanel/m_CoinSlider").GetComponent<Slider>().value));
             Assert.All(FishMgr.S.Fishs, f => Assert.Contains(f.GetID(), new[] { 3, 4, 8 }));
             Run("toggle RatePanel/m_StarToggles4", "wait 1");
             Assert.NotNull(Application.lastOpenedURL);
@@ -39,7 +39,7 @@ namespace Tests
         [Fact]
         public void NewGameShowsFiguresAndKeepsGemsCrewEquipment()
         {
-            data.nowLevel = 2;
+            data.nowLevel = 3;
             data.fishData.claimedFishIds.Add(3);
             data.fishData.totalFishExp = 7;
             data.fishData.enableFishExp = 2;
@@ -61,6 +61,7 @@ namespace Tests
             Assert.Equal((1, "0", "9", 2 + exp, 0), (data.nowLevel, Coins, Gems, data.fishData.enableFishExp, data.fishData.totalFishExp));
             Assert.Equal((1, 3), (data.crewData.Crews().Count, data.equipData.GetEquipInfo(1).ownPiece));
             Assert.False(IsOpen(UIID.NewGamePanel) || IsOpen(UIID.CompassPanel));
+            Assert.Equal(("Calm Bay", "map-icon-1", true), (TextOf("GameInfoPanel/m_MapName"), Img("GameInfoPanel/m_FishIcon").sprite.name, Find("GameInfoPanel/m_CoinSlider").activeSelf));
         }
 
         [Fact]
