@@ -180,6 +180,7 @@ namespace Example
                     Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "fish {0} at {1:0.00} {2:0.00}", fish.GetID(), p.x, p.y));
                 }
             }
+            Console.WriteLine("music " + AudioMgr.S.playingBg);
         }
 
         static void ShowParts(Transform parent, string path)

@@ -35,6 +35,7 @@ namespace SydaTia.Game
             TMonoSingleton<FishMgr>.S.ResetMapFish();
             TMonoSingleton<BoatMgr>.S.Init();
             TSingleton<SkillMgr>.S.StartSpinBonusTimer();
+            TMonoSingleton<AudioMgr>.S.PlayBg("Music_bg");
 
             TMonoSingleton<UIMgr>.S.OpenPanel(UIID.GamingPanel);
         }

@@ -20,6 +20,7 @@ namespace Tests
             Assert.Equal(1, data.nowLevel);
             Assert.True(IsOpen(UIID.GamingPanel));
             Assert.True(IsOpen(UIID.GameInfoPanel));
+            Assert.Equal("Music_bg", AudioMgr.S.playingBg);
             var before = FishMgr.S.Fishs.ToDictionary(f => f, f => f.modelCtrl.TrsModel.position);
             Run("wait 0.5");
             Assert.Contains(FishMgr.S.Fishs, f => before.ContainsKey(f) && f.modelCtrl.TrsModel.position != before[f]);
