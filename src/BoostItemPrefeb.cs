@@ -50,8 +50,8 @@ namespace SydaTia.Game
         private void UpdateUI()
         {
             m_PriceText.text = m_Price.ToString();
-            m_DescText.text = TDLanguageTable.Get(string.Format("Boosts_{0}", m_Index));
-            m_TitleText.text = TDLanguageTable.Get(string.Format("Boosts_{0}", m_Index) + "_Des");
+            m_TitleText.text = TDLanguageTable.Get(string.Format("Boosts_{0}", m_Index));
+            m_DescText.text = TDLanguageTable.Get(string.Format("Boosts_{0}", m_Index) + "_Des");
         }
 
         void OnClickBoost()

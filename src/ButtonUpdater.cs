@@ -103,8 +103,7 @@ namespace SydaTia.Game
             var percent = (100 - float.Parse(SkillMgr.S.GetValueById(1038).ToString()))/100f;
             cost = cost * (int)(percent * 100) / 100;
 
-            // data is dereferenced here without a null check, unlike the lines around it.
-            bool isMax = (conf.lvlLimit > 0 && data.effLvl >= conf.lvlLimit);
+            bool isMax = (conf.lvlLimit > 0 && data != null && data.effLvl >= conf.lvlLimit);
             item.btnConfirm.interactable = !isMax;
 
             item.levelSlider.value = data == null ? 0 : ((float)data.effLvl / (float)conf.lvlLimit);
@@ -124,7 +123,7 @@ namespace SydaTia.Game
             }
 
 
-            var value = int.Parse(conf.skillBaseVal) + (data.effLvl * int.Parse(conf.skillAddVal));
+            var value = int.Parse(conf.skillBaseVal) + ((data == null ? 0 : data.effLvl) * int.Parse(conf.skillAddVal));
         }
     }
 

@@ -12,13 +12,13 @@ namespace SydaTia.Game
         [SerializeField] private Image m_BoxImage = null;
 
         private ResLoader m_Loader;
+        private int m_Timer;
 
         public override void OnInit()
         {
             m_DailyButton.onClick.AddListener(OnClickDaily);
-            // Repeating one-second tick that refreshes the countdown. It is posted here and not
-            // removed in BeforeDestroy.
-            TMonoSingleton<Timer>.S.Post2Really(TimeUpdate, 1.0f, -1);
+            // Repeating one-second tick that refreshes the countdown, cancelled in BeforeDestroy.
+            m_Timer = TMonoSingleton<Timer>.S.Post2Really(TimeUpdate, 1.0f, -1);
             m_Loader = ResLoader.Allocate("DailyGift");
 
         }
@@ -26,6 +26,7 @@ namespace SydaTia.Game
         public override void BeforeDestroy()
         {
             m_DailyButton.onClick.RemoveAllListeners();
+            TMonoSingleton<Timer>.S.Cancel(m_Timer);
         }
 
         void OnClickDaily()

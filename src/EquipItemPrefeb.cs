@@ -26,6 +26,7 @@ namespace SydaTia.Game
 		EquipInfo m_Info;
 		UpgradeEquipGroup m_EquipPanel;
 		AbstractPanel m_Panel;
+		Material m_Mat;
 
 		void Awake()
 		{
@@ -40,9 +41,12 @@ namespace SydaTia.Game
 		public void SetData(EquipInfo info, UpgradeEquipGroup equip, AbstractPanel panel)
 		{
 			// Each slot gets its own material so the grey amount set per slot does not affect
-			// other icons sharing a material.
-			Material mat = new Material(ShaderFinder.FindShader("Custom/GreyUI"));
-			m_Icon.material = mat;
+			// other icons sharing a material; it is made once and kept as the list reuses the slot.
+			if (m_Mat == null)
+			{
+				m_Mat = new Material(ShaderFinder.FindShader("Custom/GreyUI"));
+			}
+			m_Icon.material = m_Mat;
 
 			m_Panel = panel;
 			m_Info = info;

@@ -254,7 +254,7 @@ namespace SydaTia.Game
                 go.transform.localScale = Vector3.one;
                 GamingInfoItemBase item = go.AddMissingComponent<GamingInfoItemBase>();
                 // Every star entry uses the same art.
-                item.SetTitleIcon(this.m_ParentPanel, "ui-RightSidebar-1", "ui-RightSidebar-11-Star");
+                item.SetTitleIcon(this.m_ParentPanel, "ui-RightSidebar-11", "ui-RightSidebar-11-Star");
                 item.SetItem(delegate
                 {
                     TMonoSingleton<UIMgr>.S.OpenPanel(UIID.MotivationPanel, MotivationPanel.MotivationTypeEnum.FishingStar, fishId, go);

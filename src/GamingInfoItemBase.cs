@@ -47,8 +47,8 @@ namespace SydaTia.Game
             }
         }
         /// <summary>
-        /// Copies what another tile currently shows: text only if non-empty, icon only if its
-        /// sprite is set.
+        /// Copies what another tile currently shows: text only if shown and non-empty, icon only if
+        /// shown with its sprite set.
         /// </summary>
         public void ItemClone(GamingInfoItemBase baseItem)
         {
@@ -60,12 +60,12 @@ namespace SydaTia.Game
             this.imgBG.sprite = baseItem.imgBG.sprite;
             this.imgIcon.gameObject.SetActive(false);
             this.txtProgress.gameObject.SetActive(false);
-            if (!string.IsNullOrEmpty(baseItem.txtProgress.text))
+            if (baseItem.txtProgress.gameObject.activeSelf && !string.IsNullOrEmpty(baseItem.txtProgress.text))
             {
                 this.txtProgress.gameObject.SetActive(true);
                 this.txtProgress.text = baseItem.txtProgress.text;
             }
-            if (baseItem.imgIcon.sprite != null)
+            if (baseItem.imgIcon.gameObject.activeSelf && baseItem.imgIcon.sprite != null)
             {
                 this.imgIcon.gameObject.SetActive(true);
                 this.imgIcon.sprite = baseItem.imgIcon.sprite;

@@ -36,10 +36,9 @@ namespace SydaTia.Game
         {
             m_EquipRoot.SetActive(false);
 
-            // RefeshEquip stays registered until Destroy. OnCoreItemLevelUp is only unregistered
-            // here, so the boat list never rebuilds itself on that event.
+            // RefeshEquip and OnCoreItemLevelUp stay registered until Destroy.
             EventSystem.S.Register(EventID.RefeshEquip, RefeshEquip);
-            EventSystem.S.UnRegister(EventID.OnCoreItemLevelUp, OnCoreItemLevelUp);
+            EventSystem.S.Register(EventID.OnCoreItemLevelUp, OnCoreItemLevelUp);
 
             m_ListView.SetCellRenderer(this.OnCellRenderer);
             m_CloseBtn.onClick.AddListener(OnClickClose);
@@ -51,6 +50,7 @@ namespace SydaTia.Game
         public void Destroy()
         {
             EventSystem.S.UnRegister(EventID.RefeshEquip, RefeshEquip);
+            EventSystem.S.UnRegister(EventID.OnCoreItemLevelUp, OnCoreItemLevelUp);
         }
 
         private void OnClickClose()

@@ -73,6 +73,10 @@ namespace SydaTia.Game
             base.BeforDestroy();
             m_GetButton.onClick.RemoveAllListeners();
             m_ADButton.onClick.RemoveAllListeners();
+            for (int i = m_RewardRoot.childCount - 1; i >= 0; i--)
+            {
+                TMonoSingleton<GameObjectPoolMgr>.S.Recycle(m_RewardRoot.GetChild(i).gameObject);
+            }
         }
 
         protected override void OnPanelHideComplete()
@@ -116,9 +120,10 @@ namespace SydaTia.Game
         private void OnAdFinishedEvent(bool isShowSuccess, bool isRewardSuccess, string rewardID)
         {
             // Prepends a copy, so every reward appears twice: 2 rewards become 4, then granting
-            // starts at the head.
+            // starts at the head. The list is doubled once: the ad button is then disabled.
             if (isShowSuccess && isRewardSuccess)
             {
+                m_ADButton.interactable = false;
                 List<SignReward> rewards = new List<SignReward>(m_rewards.ToArray());
                 m_rewards.InsertRange(0, rewards);
                 Debug.LogError(m_rewards.Count);

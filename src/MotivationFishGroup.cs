@@ -44,9 +44,11 @@ namespace SydaTia.Game {
         public void OnClose()
         {
             // Closing while active claims the fish, so it is claimed whether or not OK was
-            // pressed.
+            // pressed; a fish that OK has claimed already is not claimed again.
             if (gameObject.activeSelf) {
-                OnClaim();
+                if (GameData.data.fishData.GetUnClaimFishIds().Contains(m_FishID)) {
+                    OnClaim();
+                }
                 btnClaim.onClick.RemoveListener(OnClaim);
                 m_Data = null;
                 m_StarObj = null;

@@ -72,7 +72,7 @@ namespace SydaTia.Game
             TMonoSingleton<DataAnalysisMgr>.S.CustomEvent("RateStar", index.ToString());
             for (int i = 0; i <= index; i++)
             {
-                m_StarToggles[i].isOn = true;
+                m_StarToggles[i].SetIsOnWithoutNotify(true);
                 m_StarToggles[i].GetComponent<Image>().sprite = m_Loader.FindSprite("SideSpritesData", "ui-RightSidebar-7-mition");
             }
             if (index == 4)

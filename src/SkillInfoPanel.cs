@@ -89,6 +89,7 @@ namespace SydaTia.Game
 		protected override void BeforDestroy()
 		{
 			base.BeforDestroy();
+			TMonoSingleton<Timer>.S.Cancel(m_Timer);
 		}
 
 		/// <summary>

@@ -28,6 +28,7 @@ namespace SydaTia.Game
 		protected ButtonUpdater m_Updater;
 		protected int m_Index;
 		protected AbstractPanel m_ParentPanel;
+		protected Material m_GrayScale;
 
 		protected int m_ItemId = -1;
 		public int ItemId { get { return m_ItemId; } }
@@ -42,9 +43,13 @@ namespace SydaTia.Game
 			m_ItemId = index;
 			m_Handler = handler;
 			m_Updater = ButtonUpdater.GetUpdater(handler.itemConf.buttonUpdater);
-			// Each row gets its own grey material so greying one icon leaves the others alone.
-			Material grayScale = new Material(ShaderFinder.FindShader ("Custom/GreyUI"));
-			iconImage.material = grayScale;
+			// Each row gets its own grey material so greying one icon leaves the others alone; it
+			// is made once and kept as the list reuses the row.
+			if (m_GrayScale == null)
+			{
+				m_GrayScale = new Material(ShaderFinder.FindShader ("Custom/GreyUI"));
+			}
+			iconImage.material = m_GrayScale;
 
 			UpdateUI ();
 		}

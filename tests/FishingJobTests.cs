@@ -110,12 +110,15 @@ namespace Tests
             Tap(FishMgr.S.Fishs.First(f => f.isUnderWater));
             int id = data.fishData.GetUnClaimFishIds()[0];
             int entries = Entries().Length;
+            int claims = 0;
+            EventSystem.S.Register(EventID.OnStarClaim, (key, param) => claims++);
             ClickEntry(0);
             Assert.Equal(TDLanguageTable.Get(TDFishTable.GetData(id).fishName), TextOf("MotivationPanel/m_GroupFish/txtName"));
             Run("click MotivationPanel/m_BtnClaim", "wait 1");
             Assert.DoesNotContain(id, data.fishData.GetUnClaimFishIds());
             Assert.Equal(TDFishTable.GetData(id).fishStar, data.fishData.CalcTotalStar());
             Assert.Equal(entries - 1, Entries().Length);
+            Assert.Equal(1, claims);
         }
 
         [Fact]

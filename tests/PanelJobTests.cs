@@ -31,7 +31,11 @@ namespace Tests
             Assert.False(IsOpen(UIID.LoadingPanel) || IsOpen(UIID.CompassPanel));
             Assert.Equal(("Coral Reef", 0.005f), (TextOf("GameInfoPanel/m_MapName"), Find("GameInfoPanel/m_CoinSlider").GetComponent<Slider>().value));
             Assert.All(FishMgr.S.Fishs, f => Assert.Contains(f.GetID(), new[] { 3, 4, 8 }));
+            Toggle first = Find("RatePanel/m_StarToggles0").GetComponent<Toggle>();
+            int fired = 0;
+            first.onValueChanged.AddListener(on => fired++);
             Run("toggle RatePanel/m_StarToggles4", "wait 1");
+            Assert.Equal((true, 0), (first.isOn, fired));
             Assert.NotNull(Application.lastOpenedURL);
             Assert.False(IsOpen(UIID.RatePanel));
         }
@@ -84,7 +88,10 @@ namespace Tests
             data.coreData.GetCoreEffData(1).effLvl = 5;
             StartGame();
             Run("click GamingPanel/Boat/m_BgButton", "click GamingPanel/m_ScrollGroup/m_CloseBtn", "wait 1");
-            Run("click SignPanel/m_Signs2/m_GetButton", "wait 1", "click GetItemPanel/" + button, "wait 1");
+            Run("click SignPanel/m_Signs2/m_GetButton", "wait 1");
+            for (int i = 0; i < times; i++)
+                Run("click GetItemPanel/" + button);
+            Run("wait 1");
             Assert.True(IsOpen(UIID.EquipBoxPanel));
             for (int i = 0; i < times; i++)
                 Run("click EquipBoxPanel/m_BtnCloseMask", "click EquipBoxPanel/m_BtnCloseMask", "wait 1");

@@ -25,6 +25,7 @@ namespace Tests
         {
             StartGame();
             Run("click GamingPanel/m_BtnShop");
+            Assert.Equal(("Golden time", "Golden fish for a while"), (TextOf("BonusPanel/BoostsItem/m_Items0/m_TitleText"), TextOf("BonusPanel/BoostsItem/m_Items0/m_DescText")));
             string[] buys = { "GemsItem/m_Purchases0/m_BuyButton", "LegendBoxItem/m_BuyBtn", "SpecialOfferItem/m_BuyBtn" };
             foreach (string b in buys)
                 Run("click BonusPanel/" + b);
@@ -77,6 +78,7 @@ namespace Tests
             data.coreData.coreLvl = 2;
             Run("click GamingPanel/Boat/m_BgButton", "click " + Row + "btnConfirm", "click AdConfirmPanel/m_BtnOk");
             Assert.Equal(2, data.coreData.GetCoreEffData(1).effLvl);
+            Assert.Equal("Lv.2", TextOf(Row + "levelText"));
 
             EquipMgr.S.GetEquipInfoById(1).ownPiece = 2;
             Run("click GamingPanel/Item/m_BgButton", "click " + Row + "btnConfirm");
@@ -141,6 +143,12 @@ namespace Tests
                 "click EquipPanel/m_BtnEquip", "click UpgradePanel/m_GroupEquip/0/m_ClickButton");
             Assert.Equal(4, EquipMgr.S.GetEquipedList()[0]);
             Assert.False(EquipMgr.S.GetEquipInfoById(1).isEquiped);
+
+            for (int i = 0; i < 3; i++)
+                CrewMgr.S.GetRandomCrew();
+            PlayerInfoMgr.AddGems(CrewMgr.S.GetCrewHireCost());
+            Run("click UpgradePanel/ToggleCrew/m_ToggleButton", "click UpgradePanel/m_GroupScroll/m_BtnBreakthrough/m_Button");
+            Assert.Equal(5, data.crewData.Crews().Count);
         }
 
         [Fact]

@@ -59,6 +59,11 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(value);
             }
         }
+
+        public void SetIsOnWithoutNotify(bool value)
+        {
+            m_IsOn = value;
+        }
     }
 
     public class Slider : Selectable
