@@ -106,14 +106,14 @@ namespace SydaTia.Game
             bool isMax = (conf.lvlLimit > 0 && data != null && data.effLvl >= conf.lvlLimit);
             item.btnConfirm.interactable = !isMax;
 
-            item.levelSlider.value = data == null ? 0 : ((float)data.effLvl / (float)conf.lvlLimit);
+            item.levelSlider.value = data == null ? 0 : ((float)data.effLvl / conf.lvlLimit);
             item.priceText.text = isMax ? TDLanguageTable.Get("Max") : string.Format("${0}", cost.BigToShortString(BigIntToShortHelper.ShortType.ShortLine, "\n"));
             var canpurchase = !isMax && (PlayerInfoMgr.playerCoins >= cost);
             // When coins are short, the button stays clickable only if a reward ad is ready and
             // coreLvl is at least 2, so the click can fall back to an ad.
             if (!isMax && !canpurchase)
             {
-                if (AdsMgr.S.GetAdInterface("Reward0").isAdReady && (int)GameData.data.coreData.coreLvl >= 2)
+                if (AdsMgr.S.GetAdInterface("Reward0").isAdReady && GameData.data.coreData.coreLvl >= 2)
                 {
                 }
                 else
@@ -185,7 +185,7 @@ namespace SydaTia.Game
             // Crew are paid for in gems; locked crew can never be bought from this button.
             item.btnConfirm.interactable = !isMax && PlayerInfoMgr.playerGems >= cost && !needUnlockShow;
 
-            item.levelSlider.value = info == null ? 0 : ((float)info.level / (float)conf.lvlLimit);
+            item.levelSlider.value = info == null ? 0 : ((float)info.level / conf.lvlLimit);
 
             var list = conf.SkillList;
 

@@ -139,7 +139,7 @@ namespace SydaTia.Game
             // Non-numeric text throws.
             long endTime = long.Parse(GameData.data.spinBonusEndTimeString);
             // The bonus is restored only while it is still running and the rate is above 1x.
-            if (GameExtensions.CurrentTimeMillis() < endTime && (int)GameData.data.spinBonusRate > 1)
+            if (GameExtensions.CurrentTimeMillis() < endTime && GameData.data.spinBonusRate > 1)
             {
                 OnWheelFinished(0, GameData.data.spinBonusRate);
                 SkillMgr.S.StartSpinBonusTimer();

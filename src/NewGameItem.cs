@@ -29,14 +29,13 @@ namespace SydaTia.Game
         }
 
         /// <summary>
-        /// The bonus shown is total stars times enableFishExp, e.g. 12 stars × 5 gives "60%". Total
-        /// fish exp is truncated to int for display.
+        /// The bonus shown is total stars times enableFishExp, e.g. 12 stars × 5 gives "60%".
         /// </summary>
         private void CalcExp(int key, params object[] param)
         {
             txtStars.text = DataClassHandler<GameData>.data.fishData.CalcTotalStar().ToString();
             txtNowExp.text = DataClassHandler<GameData>.data.fishData.enableFishExp.ToString();
-            txtTotalAdding.text = ((int)DataClassHandler<GameData>.data.fishData.totalFishExp).ToString();
+            txtTotalAdding.text = DataClassHandler<GameData>.data.fishData.totalFishExp.ToString();
             txtBonus.text = string.Format("{0}%", DataClassHandler<GameData>.data.fishData.CalcTotalStar() * DataClassHandler<GameData>.data.fishData.enableFishExp);
         }
 

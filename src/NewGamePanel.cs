@@ -41,7 +41,7 @@ namespace SydaTia.Game
         {
             m_TxtStars.text = DataClassHandler<GameData>.data.fishData.CalcTotalStar().ToString();
             m_TxtNowExp.text = DataClassHandler<GameData>.data.fishData.enableFishExp.ToString();
-            m_TxtTotalAdding.text = ((int)DataClassHandler<GameData>.data.fishData.totalFishExp).ToString();
+            m_TxtTotalAdding.text = DataClassHandler<GameData>.data.fishData.totalFishExp.ToString();
             m_TxtBonus.text = string.Format("{0}%", DataClassHandler<GameData>.data.fishData.CalcTotalStar() * DataClassHandler<GameData>.data.fishData.enableFishExp);
         }
         

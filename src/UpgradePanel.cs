@@ -187,7 +187,7 @@ namespace SydaTia.Game
 			if (DataClassHandler<GameData>.data.coreData.coreLvl + 1 < TDCarrierTable.count)
 			{
 				TSingleton<EventSystem>.S.Send(EventID.ShowLevelUpEft);
-				BigInteger price = new BigInteger(TDCarrierTable.GetData((int)DataClassHandler<GameData>.data.coreData.coreLvl+1 +1).unlock);
+				BigInteger price = new BigInteger(TDCarrierTable.GetData(DataClassHandler<GameData>.data.coreData.coreLvl+1 +1).unlock);
 				// Skill 1036's discount, as UpgradeThroughButton shows it.
 				float upgradePriceDecrease = (100f - float.Parse(TSingleton<SkillMgr>.S.GetValueById(1036).ToString()))/100;
 				price = price * (int)(upgradePriceDecrease*100) / 100;

@@ -60,7 +60,7 @@ namespace SydaTia.Game
             // state lists every crew row.
             if (m_StateId == 1)
             {
-                var handlers = TSingleton<UpgradeHandlerMgr>.S.GetHandlersFromLimit(m_StateId, (int)DataClassHandler<GameData>.data.coreData.coreLvl);
+                var handlers = TSingleton<UpgradeHandlerMgr>.S.GetHandlersFromLimit(m_StateId, DataClassHandler<GameData>.data.coreData.coreLvl);
                 if (handlers != null)
                 {
                     m_ListView.SetDataCount(handlers.Count);
@@ -83,7 +83,7 @@ namespace SydaTia.Game
 		{
 			Anim.PlayShakeEffect(root, 0.4f);
 			var handler = m_StateId == 1
-				? TSingleton<UpgradeHandlerMgr>.S.GetHandlersFromLimit(m_StateId, (int)DataClassHandler<GameData>.data.coreData.coreLvl)[index]
+				? TSingleton<UpgradeHandlerMgr>.S.GetHandlersFromLimit(m_StateId, DataClassHandler<GameData>.data.coreData.coreLvl)[index]
 				: TSingleton<UpgradeHandlerMgr>.S.GetUpgradeHandler((int)GamingScrollGroup.ScrollType.Crew);
 			root.GetComponent<GamingUpgradePrefab>().SetUpgradeHandler(handler, index, m_Loader);
 		}
@@ -92,7 +92,7 @@ namespace SydaTia.Game
 		{
 			if (m_StateId == 1)
 			{
-				var handlers = TSingleton<UpgradeHandlerMgr>.S.GetHandlersFromLimit(m_StateId, (int)DataClassHandler<GameData>.data.coreData.coreLvl);
+				var handlers = TSingleton<UpgradeHandlerMgr>.S.GetHandlersFromLimit(m_StateId, DataClassHandler<GameData>.data.coreData.coreLvl);
 				if (handlers != null)
 				{
 					m_ListView.SetDataCount(handlers.Count);

@@ -72,7 +72,7 @@ namespace SydaTia.Game
 				if (DataClassHandler<GameData>.data.coreData.coreLvl +1 < TDCarrierTable.count)
 				{
 					m_Price = new BigInteger(TDCarrierTable.GetData(
-						(int)DataClassHandler<GameData>.data.coreData.coreLvl +1 +1).unlock);
+						DataClassHandler<GameData>.data.coreData.coreLvl +1 +1).unlock);
 					// Skill 1036 is a percent discount. With 20, the factor is 0.8 and a price of
 					// 1000 becomes 1000 * 80 / 100 = 800; the multiply comes before the divide so
 					// the integer result is not cut to zero.
