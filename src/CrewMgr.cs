@@ -58,7 +58,7 @@ namespace SydaTia.Game
         public CrewInfo GetCrewById(int id)
         {
             CrewInfo info = m_Data.AddCrewById(id);
-            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.CrewPanel, 1, info);
+            TMonoSingleton<UIMgr>.S.OpenPanel(UIID.CrewPanel, (int)CrewUnlockType.EQUIP, info);
             return info;
         }
 

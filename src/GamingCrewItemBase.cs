@@ -28,7 +28,7 @@ namespace SydaTia.Game
             if (m_Info != null)
             {
                 AudioMgr.S.PlaySound(SoundButton.defaultClickSound);
-                UIMgr.S.OpenPanel(UIID.CrewPanel, 1, m_Info);
+                UIMgr.S.OpenPanel(UIID.CrewPanel, (int)CrewUnlockType.EQUIP, m_Info);
             }
         }
 

@@ -142,7 +142,7 @@ namespace SydaTia.Game
                 m_rewards[0].GetReward();
                 int rewardId = m_rewards[0].rewardId;
                 m_rewards.Remove(m_rewards[0]);
-                if (rewardId == 1 ||rewardId ==6)
+                if (rewardId == SignSystem.GEM_REWARD_ID ||rewardId ==SignSystem.COIN_REWARD_ID)
                 {
                     CheckReward();
                 }

@@ -63,7 +63,7 @@ namespace SydaTia.Game {
                 } else if (type == MotivationTypeEnum.Money) {
                     SetGroupType(MotivationTypeEnum.Money);
                     BoxDataRecorder record = args[1] as BoxDataRecorder;
-                    if (record != null && record.type == 0) {
+                    if (record != null && record.type == (int)BoxTypeEnum.Coin) {
                         SetColor(new Color(0.537f, 0.176f, 0.913f));
                     } else {
                         SetColor(new Color(0.537f, 0.176f, 0.913f));

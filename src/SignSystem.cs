@@ -8,8 +8,8 @@ namespace SydaTia.Game
     /// </summary>
     public class SignSystem : TSingleton<SignSystem>
     {
-        private const int GEM_REWARD_ID = 1;
-        private const int COIN_REWARD_ID = 6;
+        public const int GEM_REWARD_ID = 1;
+        public const int COIN_REWARD_ID = 6;
 
         public WeekSignState weekSignState
         {

@@ -14,7 +14,7 @@ namespace SydaTia.Game
         public override void OnIconClick(int index)
         {
             base.OnIconClick(index);
-            UIMgr.S.OpenPanel(UIID.CrewPanel, (int)2, GameData.data.coreData.GetCoreEffData(index + 1));
+            UIMgr.S.OpenPanel(UIID.CrewPanel, (int)CrewUnlockType.CARRIER, GameData.data.coreData.GetCoreEffData(index + 1));
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace SydaTia.Game
                 if (PlayerInfoMgr.AddCoins(-1 * cost))
                 {
                     AddLevel(m_DataConf.id.ToString());
-                    UIMgr.S.OpenTopPanel(UIID.SkillInfoPanel, null, (int)2, m_DataConf);
+                    UIMgr.S.OpenTopPanel(UIID.SkillInfoPanel, null, (int)CrewUnlockType.CARRIER, m_DataConf);
                 }
                 else
                 {
@@ -103,7 +103,7 @@ namespace SydaTia.Game
 
             if (info != null)
             {
-                UIMgr.S.OpenPanel(UIID.CrewPanel, (int)1, CrewMgr.S.GetCrewInfoById(index + 1));
+                UIMgr.S.OpenPanel(UIID.CrewPanel, (int)CrewUnlockType.EQUIP, CrewMgr.S.GetCrewInfoById(index + 1));
             }
         }
 
@@ -130,7 +130,7 @@ namespace SydaTia.Game
                     {
                         info.Upgrade(1);
                         DataAnalysisMgr.S.CustomEvent("UpgradeCrew", info.id.ToString());
-                        UIMgr.S.OpenTopPanel(UIID.SkillInfoPanel, null, (int)1, info);
+                        UIMgr.S.OpenTopPanel(UIID.SkillInfoPanel, null, (int)CrewUnlockType.EQUIP, info);
                     }
                 }
             }

@@ -56,9 +56,9 @@ namespace SydaTia.Game
                 m_BtnBreakthrough.Show(state, initCallback);
             }
 
-            // State 1 is Boat: rows are the handlers allowed at the current core level. Any other
+            // The Boat state: rows are the handlers allowed at the current core level. Any other
             // state lists every crew row.
-            if (m_StateId == 1)
+            if (m_StateId == (int)UpgradePanel.UpgradeState.Boat)
             {
                 var handlers = TSingleton<UpgradeHandlerMgr>.S.GetHandlersFromLimit(m_StateId, DataClassHandler<GameData>.data.coreData.coreLvl);
                 if (handlers != null)
@@ -82,7 +82,7 @@ namespace SydaTia.Game
 		void OnCellRenderer(Transform root, int index)
 		{
 			Anim.PlayShakeEffect(root, 0.4f);
-			var handler = m_StateId == 1
+			var handler = m_StateId == (int)UpgradePanel.UpgradeState.Boat
 				? TSingleton<UpgradeHandlerMgr>.S.GetHandlersFromLimit(m_StateId, DataClassHandler<GameData>.data.coreData.coreLvl)[index]
 				: TSingleton<UpgradeHandlerMgr>.S.GetUpgradeHandler((int)GamingScrollGroup.ScrollType.Crew);
 			root.GetComponent<GamingUpgradePrefab>().SetUpgradeHandler(handler, index, m_Loader);
@@ -90,7 +90,7 @@ namespace SydaTia.Game
 
 		void OnRefeshList(int key, params object[] param)
 		{
-			if (m_StateId == 1)
+			if (m_StateId == (int)UpgradePanel.UpgradeState.Boat)
 			{
 				var handlers = TSingleton<UpgradeHandlerMgr>.S.GetHandlersFromLimit(m_StateId, DataClassHandler<GameData>.data.coreData.coreLvl);
 				if (handlers != null)
