@@ -82,8 +82,7 @@ namespace SydaTia.Game
                         // 44000 coins.
                         fishVal *= 22 * GoldenMultiplyRate;
                         PlayerInfoMgr.AddCoins(fishVal);
-                        string finalShortStr = BigIntToShortHelper.BigToShortString(fishVal, BigIntToShortHelper.ShortType.ShortLine);
-                        TSingleton<FloatMessage>.S.ShowMsg("+" + finalShortStr);
+                        TSingleton<FloatMessage>.S.ShowMsg("+" + BigIntToShortHelper.BigToShortString(fishVal, BigIntToShortHelper.ShortType.ShortLine));
                         break;
                     case 3:
                         TMonoSingleton<FishMgr>.S.BossFishCreater.Alloe();

@@ -127,8 +127,7 @@ namespace SydaTia.Game
             if (isUnderWater)
             {
                 TSingleton<EventSystem>.S.Send(EventID.OnBossMiss);
-                var cur = DataClassHandler<GameData>.data.nowLevel;
-                TMonoSingleton<EffectControl>.S.ChangeWaterColor(cur, 0.5f);
+                TMonoSingleton<EffectControl>.S.ChangeWaterColor(DataClassHandler<GameData>.data.nowLevel, 0.5f);
                 TMonoSingleton<EffectControl>.S.ShowWaterNoise(false);
                 TMonoSingleton<AudioMgr>.S.PlayBg("Music_bg");
             }
@@ -140,8 +139,7 @@ namespace SydaTia.Game
         {
             base.OnCatched(needface, dur);
             TSingleton<EventSystem>.S.Send(EventID.OnBossCatch);
-            var cur = DataClassHandler<GameData>.data.nowLevel;
-            TMonoSingleton<EffectControl>.S.ChangeWaterColor(cur, 0.5f);
+            TMonoSingleton<EffectControl>.S.ChangeWaterColor(DataClassHandler<GameData>.data.nowLevel, 0.5f);
             TMonoSingleton<EffectControl>.S.ShowWaterNoise(false);
             TMonoSingleton<AudioMgr>.S.PlayBg("Music_bg");
         }

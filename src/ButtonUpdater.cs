@@ -45,9 +45,8 @@ namespace SydaTia.Game
             }
             try
             {
-                object obj = Activator.CreateInstance(type, true);
                 // A type that is not a ButtonUpdater yields null here rather than an exception.
-                return obj as ButtonUpdater;
+                return Activator.CreateInstance(type, true) as ButtonUpdater;
             }
             catch (Exception e)
             {

@@ -45,8 +45,7 @@ namespace SydaTia.Game
                 return;
             }
             // The level switches only when AddCoins reports success for the negative amount.
-            var result = PlayerInfoMgr.AddCoins(-GetCost());
-            if (result)
+            if (PlayerInfoMgr.AddCoins(-GetCost()))
             {
                 TSingleton<LevelMgr>.S.SwitchLevel();
                 // Logged after SwitchLevel, so nowLevel here is the value after the switch.

@@ -80,8 +80,7 @@ namespace SydaTia.Game
                     // Scaling by 1,000,000 before integer division keeps six decimals. For
                     // example, 250 coins against a cost of 1000 gives 250000, which becomes 0.25.
                     var temp = DataClassHandler<GameData>.data.GetCoins() * 1000000 / TDMapTable.GetCostByIndex(DataClassHandler<GameData>.data.nowLevel);
-                    var f = double.Parse(temp.ToString()) / 1000000;
-                    m_CoinSlider.value = (float)f;
+                    m_CoinSlider.value = (float)(double.Parse(temp.ToString()) / 1000000);
                 }
                 else
                 {

@@ -41,8 +41,7 @@ namespace SydaTia.Game
         /// </summary>
         void RefeshCrew(int key,params object[] param)
         {
-            CrewInfo info=(CrewInfo)param[0];
-            AddCrewGo(info);
+            AddCrewGo((CrewInfo)param[0]);
         }
         void OnRefeshCrew()
         {

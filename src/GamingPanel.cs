@@ -390,8 +390,7 @@ namespace SydaTia.Game
             if (DataClassHandler<GameData>.data.coreData.coreLvl < TDCarrierTable.count - 1)
             {
                 TDCarrier carrierData = TDCarrierTable.GetData(DataClassHandler<GameData>.data.coreData.coreLvl + 2);
-                BigInteger UnlockPrice = new BigInteger(carrierData.unlock);
-                return UnlockPrice;
+                return new BigInteger(carrierData.unlock);
             }
             else
             {

@@ -68,8 +68,7 @@ namespace SydaTia.Game
             // The updater is chosen by the handler's item config; a null updater makes UpdateUI do
             // nothing.
             m_Updater = ButtonUpdater.GetUpdater(handler.itemConf.buttonUpdater);
-            Material mat = m_Loader.LoadSync("GreyMat") as Material;
-            equipIcon.material = mat;
+            equipIcon.material = m_Loader.LoadSync("GreyMat") as Material;
 
             UpdateUI();
         }

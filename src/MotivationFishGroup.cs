@@ -35,8 +35,7 @@ namespace SydaTia.Game {
             TDFish fishData = TDFishTable.GetData(m_FishID);
             txtName.text= TDLanguageTable.Get(fishData.fishName);
             txtVal.text= TDLanguageTable.Get(fishData.fishDes);
-            ResLoader loader = ResLoader.Allocate("FishGroup");
-            m_Icon.sprite = loader.FindSprite("ArchiveSpritesData", fishData.fishIcon);
+            m_Icon.sprite = ResLoader.Allocate("FishGroup").FindSprite("ArchiveSpritesData", fishData.fishIcon);
 
             m_TxtBtn.text = "OK";
         }

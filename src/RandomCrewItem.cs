@@ -50,9 +50,7 @@ namespace SydaTia.Game
             // left to give.
             if (TSingleton<CrewMgr>.S.GetOwnCrews().Count < TDCrewTable.count)
             {
-                // Despite the name, this holds the hire cost in gems.
-                int mainCrewId = TSingleton<CrewMgr>.S.GetCrewHireCost();
-                if (PlayerInfoMgr.AddGems(-mainCrewId))
+                if (PlayerInfoMgr.AddGems(-TSingleton<CrewMgr>.S.GetCrewHireCost()))
                 {
                     TSingleton<CrewMgr>.S.GetRandomCrew();
                     // Cost may change after a hire, so the price and lock state are redrawn.

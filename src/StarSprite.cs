@@ -99,7 +99,6 @@ namespace SydaTia.Game
         public static Sequence PlayMoveY(Transform transform, float endPos, float duration)
         {
             transform.DOKill();
-            var pos = transform.localPosition;
             return
                 DOTween.Sequence().Append(transform.DOLocalMoveY(endPos, duration))
                     .SetEase(Ease.Linear).SetLoops(1);

@@ -124,7 +124,7 @@ namespace SydaTia.Game
                     if (info == null)
                     {
                         // For an unowned crew member, this call is what grants them.
-                        CrewInfo newinfo = CrewMgr.S.GetCrewById(conf.id);
+                        CrewMgr.S.GetCrewById(conf.id);
                     }
                     else
                     {

@@ -111,8 +111,7 @@ namespace SydaTia.Game
            
             base.OnPanelOpen ();
 			// args[0] must be an UpgradeState other than None, as None would index toggle -1.
-			UpgradeState state = (UpgradeState)args[0];
-			ShowPage (state);
+			ShowPage ((UpgradeState)args[0]);
 		}
 
 		protected override void OnClose() 
