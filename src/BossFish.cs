@@ -12,7 +12,7 @@ namespace SydaTia.Game
     public class BossFish : Fish
     {
         double m_Hp;
-        double MAX_HP;
+        double m_MaxHp;
 
         private HPSliderHandler m_HpSlider;
         private bool m_IsHited;
@@ -26,9 +26,9 @@ namespace SydaTia.Game
         {
             base.Start();
             TMonoSingleton<FishMgr>.S.IsBossing = true;
-            // fishHp must parse as a number, or double.Parse throws. MAX_HP sizes the slider
+            // fishHp must parse as a number, or double.Parse throws. m_MaxHp sizes the slider
             // created in BindHpSlider.
-            m_Hp = MAX_HP = double.Parse(m_Data.fishHp);
+            m_Hp = m_MaxHp = double.Parse(m_Data.fishHp);
             // These overrides must come after base.Start(), which sets m_Width and a random
             // MaxVelocity.
             m_Width = 1.6f;
@@ -66,17 +66,17 @@ namespace SydaTia.Game
             int rand = RandomHelper.Range(0, 100);
             // Crit chance is skill 1041 as a percent against rand 0..99. The value must print as a
             // whole number, or int.Parse throws.
-            int totalFoal = int.Parse(TSingleton<SkillMgr>.S.GetValueById(1041).ToString());
+            int critRate = int.Parse(TSingleton<SkillMgr>.S.GetValueById(1041).ToString());
             int damageVal = DataClassHandler<GameData>.data.fishData.enableFishExp * 10 + 100;
 
-            bool isCrit = rand < totalFoal;
+            bool isCrit = rand < critRate;
 
             if (isCrit)
             {
-                float totalDamage = (200 + float.Parse(TSingleton<SkillMgr>.S.GetValueById(1040).ToString())) / 100.0f;
+                float critMultiplier = (200 + float.Parse(TSingleton<SkillMgr>.S.GetValueById(1040).ToString())) / 100.0f;
                 // Scaled by 1000 and then divided, so the multiplier keeps three decimals in
                 // integer maths. Skill 1040 = 50 gives 2.5, so 130*2500/1000 = 325.
-                damageVal = damageVal * (int)(totalDamage * 1000) / 1000;
+                damageVal = damageVal * (int)(critMultiplier * 1000) / 1000;
             }
             WorldUIPanel.S.CreateHurtText(m_Model.TrsModel, isCrit, damageVal.ToString());
 
@@ -152,7 +152,7 @@ namespace SydaTia.Game
 
         private void BindHpSlider()
         {
-            m_HpSlider = WorldUIPanel.S.CreateHpSlider(m_Model.TrsModel, MAX_HP);
+            m_HpSlider = WorldUIPanel.S.CreateHpSlider(m_Model.TrsModel, m_MaxHp);
         }
 
         private void UnBindHpSlider()

@@ -65,9 +65,9 @@ namespace SydaTia.Game
             }
             foreach (var item in m_Clouds)
             {
-                var id = RandomHelper.Range(0, 2);
-                // An id of 0 sends the cloud to -26 and any other id sends it to +26.
-                Anim.PlayPingPongMoveX(item.transform, id == 0 ? -26 : 26, 1.4f);
+                var side = RandomHelper.Range(0, 2);
+                // A side of 0 sends the cloud to -26 and any other side sends it to +26.
+                Anim.PlayPingPongMoveX(item.transform, side == 0 ? -26 : 26, 1.4f);
             }
         }
 

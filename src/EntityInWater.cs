@@ -122,10 +122,10 @@ namespace SydaTia.Game
         private static float DistanceToSegment(Vector2 p, Vector2 a, Vector2 b)
         {
             Vector2 ab = b - a;
-            float len = ab.sqrMagnitude;
-            if (len < 1e-8f)
+            float sqrLen = ab.sqrMagnitude;
+            if (sqrLen < 1e-8f)
                 return Vector2.Distance(p, a);
-            float t = Mathf.Clamp01(Vector2.Dot(p - a, ab) / len);
+            float t = Mathf.Clamp01(Vector2.Dot(p - a, ab) / sqrLen);
             return Vector2.Distance(p, a + ab * t);
         }
     }

@@ -95,12 +95,12 @@ namespace SydaTia.Game
             float totalCoinGet = (100 + float.Parse(TSingleton<SkillMgr>.S.GetValueById(1021).ToString())) / 100.0f;
             // Example: skill 1021 = 50 gives 1.5. Skill 1035 = 20, enableFishExp = 5 and
             // spinBonusRate = 2 give (100+20+5+100)/100 = 2.25. A spinBonusRate of 1 adds nothing.
-            float totalDoubleCoinProb = (100 + float.Parse(TSingleton<SkillMgr>.S.GetValueById(1035).ToString()) + DataClassHandler<GameData>.data.fishData.enableFishExp + (DataClassHandler<GameData>.data.spinBonusRate - 1) * 100) / 100f;
-            totalDoubleCoinProb *= 10000;
+            float totalCoinBonus = (100 + float.Parse(TSingleton<SkillMgr>.S.GetValueById(1035).ToString()) + DataClassHandler<GameData>.data.fishData.enableFishExp + (DataClassHandler<GameData>.data.spinBonusRate - 1) * 100) / 100f;
+            totalCoinBonus *= 10000;
             totalCoinGet *= 10000;
             // Both factors are scaled by 10000 and multiplied before dividing. Base 100 gives
             // 100*15000*22500/10^8 = 337, with the remainder truncated.
-            val = val * ((int)totalCoinGet) * ((int)totalDoubleCoinProb) / 10000 / 10000;
+            val = val * ((int)totalCoinGet) * ((int)totalCoinBonus) / 10000 / 10000;
             if (doubleCoinProb > rand)
             {
                 float doublRate = (200.0f + float.Parse(TSingleton<SkillMgr>.S.GetValueById(1040).ToString())) / 100f;

@@ -78,10 +78,10 @@ namespace SydaTia.Game
             m_Renderer.transform.rotation = Quaternion.LookRotation(m_Model.TrsModel.forward, dir);
         }
 
-        public void SetShow(bool isHide)
+        public void SetShow(bool isShow)
         {
             // true activates the renderer.
-            m_Renderer.gameObject.SetActive(isHide);
+            m_Renderer.gameObject.SetActive(isShow);
         }
     }
 }
