@@ -111,8 +111,8 @@ namespace SydaTia.Game
 			for (int i = 0; i < SkillList.Count; i++)
 			{
 				Text text = GameObject.Instantiate(m_SkillTextPrefeb.gameObject, m_SkillTextRoot, false).GetComponent<Text>();
-				BigInteger progress = info == null ? 0 : info.GetSkillValue(SkillList[i]);
-				text.text = string.Format(TDLanguageTable.Get(TDEffectTable.GetData(SkillList[i]).text), m_Info.GetData().SkillBaseList[i], progress);
+				BigInteger value = info == null ? 0 : info.GetSkillValue(SkillList[i]);
+				text.text = string.Format(TDLanguageTable.Get(TDEffectTable.GetData(SkillList[i]).text), m_Info.GetData().SkillBaseList[i], value);
 			}
 		}
 

@@ -88,11 +88,11 @@ namespace SydaTia.Game
             {
                 // The value is parsed from its text, so any type printing a whole number works.
                 // For example, 3 shows "3X".
-                int rank = int.Parse(param[0].ToString());
-                bonusStr = rank + "X";
+                int rate = int.Parse(param[0].ToString());
+                bonusStr = rate + "X";
                 m_WheelBonusItem.SetItem(delegate
                 {
-                    TMonoSingleton<UIMgr>.S.OpenPanel(UIID.MotivationPanel, MotivationPanel.MotivationTypeEnum.SpinBonus, rank, m_WheelBonusItem.gameObject);
+                    TMonoSingleton<UIMgr>.S.OpenPanel(UIID.MotivationPanel, MotivationPanel.MotivationTypeEnum.SpinBonus, rate, m_WheelBonusItem.gameObject);
                 });
                 m_WheelBonusItem.SetTitleIcon(this.m_ParentPanel, "ui-RightSidebar-9", "ui-RightSidebar-9-Turntable", bonusStr);
             }

@@ -69,9 +69,9 @@ namespace SydaTia.Game {
                         SetColor(new Color(0.537f, 0.176f, 0.913f));
                     }
                     if (record != null) {
-                        GameObject starObj = args[2] as GameObject;
-                        m_TitleItem.ItemClone(starObj.GetComponent<GamingInfoItemBase>());
-                        m_GroupMoney.OnOpen(record, starObj);
+                        GameObject boxObj = args[2] as GameObject;
+                        m_TitleItem.ItemClone(boxObj.GetComponent<GamingInfoItemBase>());
+                        m_GroupMoney.OnOpen(record, boxObj);
                     }
                 }
                 else if(type == MotivationTypeEnum.Item)
@@ -81,28 +81,28 @@ namespace SydaTia.Game {
                     BoxDataRecorder record = args[1] as BoxDataRecorder;
                     if (record != null)
                     {
-                        GameObject starObj = args[2] as GameObject;
-                        m_TitleItem.ItemClone(starObj.GetComponent<GamingInfoItemBase>());
-                        m_GroupItem.OnOpen(record, starObj);
+                        GameObject boxObj = args[2] as GameObject;
+                        m_TitleItem.ItemClone(boxObj.GetComponent<GamingInfoItemBase>());
+                        m_GroupItem.OnOpen(record, boxObj);
                     }
                 }
                 else if(type == MotivationTypeEnum.FishingStar)
                 {
                     SetColor(new Color(0.9137255f, 0.1764706f, 0.73333335f));
                     SetGroupType(MotivationTypeEnum.FishingStar);
-                    int record = int.Parse(args[1].ToString());
+                    int fishId = int.Parse(args[1].ToString());
                     GameObject starObj = args[2] as GameObject;
                     m_TitleItem.ItemClone(starObj.GetComponent<GamingInfoItemBase>());
-                    m_GroupFish.OnOpen(record, starObj);
+                    m_GroupFish.OnOpen(fishId, starObj);
                 }
                 else if (type == MotivationTypeEnum.SpinBonus)
                 {
                     SetColor(new Color(0.537f, 0.176f, 0.913f));
                     SetGroupType(MotivationTypeEnum.SpinBonus);
-                    int rare = int.Parse(args[1].ToString());
-                    GameObject starObj = args[2] as GameObject;
-                    m_TitleItem.ItemClone(starObj.GetComponent<GamingInfoItemBase>());
-                    m_GroupSpin.OnOpen(rare);
+                    int rate = int.Parse(args[1].ToString());
+                    GameObject bonusObj = args[2] as GameObject;
+                    m_TitleItem.ItemClone(bonusObj.GetComponent<GamingInfoItemBase>());
+                    m_GroupSpin.OnOpen(rate);
                 }
             }
         }

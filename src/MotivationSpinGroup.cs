@@ -17,7 +17,7 @@ namespace SydaTia.Game
             m_TxtBtn = btnClaim.GetComponentInChildren<Text>();
         }
 
-        public void OnOpen(int rank)
+        public void OnOpen(int rate)
         {
             btnClaim.interactable = true;
 
@@ -30,7 +30,7 @@ namespace SydaTia.Game
 
             m_Timer = TMonoSingleton<global::Ixberex.Timer>.S.Post2Scale(OnTimerTick, 1f);
 
-            SetInfo(rank);
+            SetInfo(rate);
         }
 
         public void OnClose()
@@ -45,9 +45,9 @@ namespace SydaTia.Game
             }
         }
 
-        protected void SetInfo(int rank)
+        protected void SetInfo(int rate)
         {
-            txtName.text = string.Format("{0}X Spin Bonus", rank);
+            txtName.text = string.Format("{0}X Spin Bonus", rate);
             // Fill the countdown at once instead of waiting for the first timer tick.
             OnTimerTick(0);
             m_TxtBtn.text = "OK";

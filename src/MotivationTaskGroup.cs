@@ -14,7 +14,7 @@ namespace SydaTia.Game
         public Text txtReward;
         public Button btnClaim;
         private Text m_TxtBtn;
-        private TaskRecorder m_Holder;
+        private TaskRecorder m_Task;
 
         private void Awake()
         {
@@ -25,9 +25,9 @@ namespace SydaTia.Game
         /// Every call adds the click listener and the event handler again. Pair each OnOpen with an
         /// OnClose so one click does not claim twice.
         /// </summary>
-        public void OnOpen(TaskRecorder tr)
+        public void OnOpen(TaskRecorder task)
         {
-            m_Holder = tr;
+            m_Task = task;
 
             TSingleton<EventSystem>.S.Register(EventID.OnTaskEventTrigger, OnTaskEventTrigger);
             btnClaim.onClick.AddListener(OnTaskClaim);
@@ -45,26 +45,26 @@ namespace SydaTia.Game
             {
                 btnClaim.onClick.RemoveListener(OnTaskClaim);
                 TSingleton<EventSystem>.S.UnRegister(EventID.OnTaskEventTrigger, OnTaskEventTrigger);
-                m_Holder = null;
+                m_Task = null;
             }
         }
 
         private void OnTaskEventTrigger(int key, params object[] param)
         {
-            if (m_Holder != null)
+            if (m_Task != null)
             {
-                txtExp.text = string.Format("{0}/{1}", m_Holder.current, m_Holder.goal);
+                txtExp.text = string.Format("{0}/{1}", m_Task.current, m_Task.goal);
 
                 // CheckComplete is used as a 0..1 progress fraction. Claiming is enabled only at 1
                 // or more.
-                sldExp.value = m_Holder.CheckComplete();
+                sldExp.value = m_Task.CheckComplete();
                 btnClaim.interactable = sldExp.value >= 1;
             }
         }
 
         private void SetTaskInfo()
         {
-            TDQuest quest = TDQuestTable.GetData(m_Holder.id);
+            TDQuest quest = TDQuestTable.GetData(m_Task.id);
 
             txtName.text = TDLanguageTable.Get(quest.title);
 
@@ -78,11 +78,11 @@ namespace SydaTia.Game
 
         public void OnTaskClaim()
         {
-            if (m_Holder != null)
+            if (m_Task != null)
             {
-                TSingleton<TaskMgr>.S.CheckTaskReward(m_Holder);
+                TSingleton<TaskMgr>.S.CheckTaskReward(m_Task);
 
-                TMonoSingleton<DataAnalysisMgr>.S.CustomEvent("FinishTask", m_Holder.id.ToString());
+                TMonoSingleton<DataAnalysisMgr>.S.CustomEvent("FinishTask", m_Task.id.ToString());
             }
         }
     }

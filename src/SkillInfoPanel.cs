@@ -17,7 +17,7 @@ namespace SydaTia.Game
 		/// <summary>
 		/// The timer's argument is ignored; any firing hides the panel.
 		/// </summary>
-		public void AutoHidePanel(int t)
+		public void AutoHidePanel(int count)
 		{
 			this.HideSelfWithAnim();
 		}
@@ -48,8 +48,8 @@ namespace SydaTia.Game
 			// a CrewInfo.
 			if (args != null && args.Length > 0)
 			{
-				int t = (int)args[0];
-				if (t == (int)CrewUnlockType.CARRIER)
+				int type = (int)args[0];
+				if (type == (int)CrewUnlockType.CARRIER)
 				{
 					TDCarrierSkill data = args[1] as TDCarrierSkill;
 					CoreEffectData coreSkill = DataClassHandler<GameData>.data.coreData.GetCoreEffData(data.id);
