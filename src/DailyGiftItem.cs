@@ -47,8 +47,8 @@ namespace SydaTia.Game
             long now = long.Parse(GameExtensions.GetTimeStamp());
             // Timestamps are in milliseconds. The next claim is 86,400,000 ms (24 h) after the
             // last one.
-            long last = long.Parse(DataClassHandler<GameData>.data.lastDailyGiftTimeString) + 24 * 60 * 60 * 1000;
-            long result = last - now;
+            long next = long.Parse(DataClassHandler<GameData>.data.lastDailyGiftTimeString) + 24 * 60 * 60 * 1000;
+            long result = next - now;
             // Converted to whole seconds for display. For example, 3,600,500 ms left shows as 3600
             // s.
             result /= 1000;

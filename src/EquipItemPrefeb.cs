@@ -24,7 +24,7 @@ namespace SydaTia.Game
 		#endregion
 
 		EquipInfo m_Info;
-		UpgradeEquipGroup m_EquipPanel;
+		UpgradeEquipGroup m_EquipGroup;
 		AbstractPanel m_Panel;
 		Material m_Mat;
 
@@ -38,7 +38,7 @@ namespace SydaTia.Game
 			m_ClickButton.onClick.RemoveAllListeners();
 		}
 
-		public void SetData(EquipInfo info, UpgradeEquipGroup equip, AbstractPanel panel)
+		public void SetData(EquipInfo info, UpgradeEquipGroup equipGroup, AbstractPanel panel)
 		{
 			// Each slot gets its own material so the grey amount set per slot does not affect
 			// other icons sharing a material; it is made once and kept as the list reuses the slot.
@@ -50,7 +50,7 @@ namespace SydaTia.Game
 
 			m_Panel = panel;
 			m_Info = info;
-			m_EquipPanel = equip;
+			m_EquipGroup = equipGroup;
 			UpdateUI(m_Info);
 		}
 
@@ -93,16 +93,16 @@ namespace SydaTia.Game
 			{
 				return;
 			}
-			if (m_EquipPanel.isChooseMode)
+			if (m_EquipGroup.isChooseMode)
 			{
 				// In choose mode the selected equipment goes into the slot whose index is this
 				// object's name, so the name must parse as an integer.
-				TSingleton<EquipMgr>.S.Equip(TSingleton<EquipMgr>.S.GetEquipInfoById(m_EquipPanel.SelectId), int.Parse(gameObject.name));
-				m_EquipPanel.ExitChooseMode();
+				TSingleton<EquipMgr>.S.Equip(TSingleton<EquipMgr>.S.GetEquipInfoById(m_EquipGroup.SelectId), int.Parse(gameObject.name));
+				m_EquipGroup.ExitChooseMode();
 			}
 			else
 			{
-				TMonoSingleton<UIMgr>.S.OpenPanel(UIID.EquipPanel, m_Info, m_EquipPanel);
+				TMonoSingleton<UIMgr>.S.OpenPanel(UIID.EquipPanel, m_Info, m_EquipGroup);
 			}
 		}
 	}

@@ -21,15 +21,15 @@ namespace SydaTia.Game
             m_CrewItems = new List<GamingCrewItemBase>();
             // Builds items for crews already owned. This must come after the list is created,
             // because AddCrewGo appends to it.
-            OnRefeshCrew();
-            EventSystem.S.Register(EventID.OnGetCrew, RefeshCrew);
+            LoadCrews();
+            EventSystem.S.Register(EventID.OnGetCrew, OnGetCrew);
         }
         /// <summary>
-        /// Call before destroying, or the event system keeps calling RefeshCrew on this object.
+        /// Call before destroying, or the event system keeps calling OnGetCrew on this object.
         /// </summary>
         public void BeforeDestroy()
         {
-            EventSystem.S.UnRegister(EventID.OnGetCrew, RefeshCrew);
+            EventSystem.S.UnRegister(EventID.OnGetCrew, OnGetCrew);
         }
         void OnClickCrew()
         {
@@ -39,11 +39,11 @@ namespace SydaTia.Game
         /// <summary>
         /// param[0] must be a CrewInfo. An event raised without arguments throws here.
         /// </summary>
-        void RefeshCrew(int key,params object[] param)
+        void OnGetCrew(int key,params object[] param)
         {
             AddCrewGo((CrewInfo)param[0]);
         }
-        void OnRefeshCrew()
+        void LoadCrews()
         {
             List<CrewInfo> crews=CrewMgr.S.GetOwnCrews();
             for (int i = 0; i < crews.Count; i++)

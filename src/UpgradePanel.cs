@@ -188,8 +188,8 @@ namespace SydaTia.Game
 				TSingleton<EventSystem>.S.Send(EventID.ShowLevelUpEft);
 				BigInteger price = new BigInteger(TDCarrierTable.GetData(DataClassHandler<GameData>.data.coreData.coreLvl+1 +1).unlock);
 				// Skill 1036's discount, as UpgradeThroughButton shows it.
-				float upgradePriceDecrease = (100f - float.Parse(TSingleton<SkillMgr>.S.GetValueById(1036).ToString()))/100;
-				price = price * (int)(upgradePriceDecrease*100) / 100;
+				float priceFactor = (100f - float.Parse(TSingleton<SkillMgr>.S.GetValueById(1036).ToString()))/100;
+				price = price * (int)(priceFactor*100) / 100;
 				// Coins are spent by adding a negative amount; the level rises only if that
 				// succeeds.
 				if (PlayerInfoMgr.AddCoins(-price))

@@ -66,7 +66,7 @@ namespace SydaTia.Game
 		void UpdateUI(int key, params object[] param)
 		{
 			bool maxed = false;
-			var ownCoins = new BigInteger();
+			var balance = new BigInteger();
 			if (m_State == UpgradePanel.UpgradeState.Boat)
 			{
 				if (DataClassHandler<GameData>.data.coreData.coreLvl +1 < TDCarrierTable.count)
@@ -76,14 +76,14 @@ namespace SydaTia.Game
 					// Skill 1036 is a percent discount. With 20, the factor is 0.8 and a price of
 					// 1000 becomes 1000 * 80 / 100 = 800; the multiply comes before the divide so
 					// the integer result is not cut to zero.
-					float upgradePriceDecrease = (100f - float.Parse(TSingleton<SkillMgr>.S.GetValueById(1036).ToString()))/100;
-					m_Price = m_Price * (int)(upgradePriceDecrease*100) / 100;
+					float priceFactor = (100f - float.Parse(TSingleton<SkillMgr>.S.GetValueById(1036).ToString()))/100;
+					m_Price = m_Price * (int)(priceFactor*100) / 100;
 				}else
 				{
 					m_Price = 0;
 					maxed = true;
 				}
-				ownCoins = DataClassHandler<GameData>.data.GetCoins();
+				balance = DataClassHandler<GameData>.data.GetCoins();
 				m_DescText.text = "Upgrade Boat";
 				SetPriceSize(false);
 				m_PriceText.text = BigIntToShortHelper.BigToShortString(m_Price, BigIntToShortHelper.ShortType.ShortLine, "\n");
@@ -93,9 +93,9 @@ namespace SydaTia.Game
 				if (TSingleton<CrewMgr>.S.GetOwnCrews().Count < TDCrewTable.count)
 				{
                     m_Price = TSingleton<CrewMgr>.S.GetCrewHireCost();
-                    // ownCoins holds gems on this page, so the affordability checks below compare
+                    // On this page balance holds gems, so the affordability checks below compare
                     // gems to the hire cost.
-                    ownCoins = DataClassHandler<GameData>.data.GetGems();
+                    balance = DataClassHandler<GameData>.data.GetGems();
 					m_DescText.text = "UNLOCK\nRandom Crew";
 					SetPriceSize(true);
 				}else
@@ -109,13 +109,13 @@ namespace SydaTia.Game
 			m_PriceText.gameObject.SetActive(!maxed);
 			// Locked when maxed or unaffordable; the unlock image, interactability and background
 			// sprite all follow from this.
-			m_lockImage.gameObject.SetActive(maxed || ownCoins < m_Price);
+			m_lockImage.gameObject.SetActive(maxed || balance < m_Price);
 			m_UnlockImage.gameObject.SetActive(!m_lockImage.gameObject.activeSelf);
 			m_Button.interactable = m_UnlockImage.gameObject.activeSelf;
 			for (int i = 0; i < m_GreyText.Length; i++)
 			{
 				// Grey text means unaffordable only; a maxed button with price 0 keeps white text.
-				m_GreyText[i].color = ownCoins < m_Price ? new Color(0.568f, 0.568f, 0.568f, 1.0f) : Color.white;
+				m_GreyText[i].color = balance < m_Price ? new Color(0.568f, 0.568f, 0.568f, 1.0f) : Color.white;
 			}
 
 			if (m_State == UpgradePanel.UpgradeState.Boat)

@@ -65,13 +65,13 @@ namespace SydaTia.Game
         void InitWheel()
         {
             // With 4 segments each node is 90 degrees apart.
-            int angleMultiply = 360 / m_RewardCount;
+            int segmentAngle = 360 / m_RewardCount;
             for (int i = 0; i < m_RewardCount; i++)
             {
                 GameObject node = Instantiate(m_NodePrefeb.gameObject, m_WheelBg.transform, false);
                 node.transform.localPosition = Vector3.zero;
                 node.transform.localScale = Vector3.one;
-                node.transform.localRotation = Quaternion.Euler(0, 0, angleMultiply * i);
+                node.transform.localRotation = Quaternion.Euler(0, 0, segmentAngle * i);
                 // Node i shows spin row i + 1, the same id StartWheel stores as m_LastRewardId.
                 node.GetComponent<WheelNode>().SetReward(i + 1);
             }
@@ -119,11 +119,11 @@ namespace SydaTia.Game
             m_BtnWheel.gameObject.SetActive(false);
             // Weighted pick: a roll within the summed rates maps to a zero-based segment index.
             int idx = TDSpinTable.CalcReward(RandomHelper.Range(0, TDSpinTable.SumRate()));
-            int angleMultiply = 360 / m_RewardCount;
+            int segmentAngle = 360 / m_RewardCount;
 
             // 3600 * 3 = 10800 degrees is 30 full turns. The final offset -idx * 90 turns node idx
             // under the needle. For idx 2 the target is 10620.
-            m_WheelBg.transform.DORotate(new Vector3(0, 0, 3600 * 3 - idx * angleMultiply), 3.5f, RotateMode.FastBeyond360).SetEase(Ease.InOutCubic).OnComplete(WheelComplete);
+            m_WheelBg.transform.DORotate(new Vector3(0, 0, 3600 * 3 - idx * segmentAngle), 3.5f, RotateMode.FastBeyond360).SetEase(Ease.InOutCubic).OnComplete(WheelComplete);
             // Stored one-based to match the row ids used by the nodes.
             m_LastRewardId = idx + 1;
 
