@@ -25,10 +25,10 @@ namespace SydaTia.Game
             // two ticks updating the same text.
             if (m_Timer > 0)
             {
-                TMonoSingleton<global::Ixberex.Timer>.S.Cancel(m_Timer);
+                TMonoSingleton<Timer>.S.Cancel(m_Timer);
             }
 
-            m_Timer = TMonoSingleton<global::Ixberex.Timer>.S.Post2Scale(OnTimerTick, 1f);
+            m_Timer = TMonoSingleton<Timer>.S.Post2Scale(OnTimerTick, 1f);
 
             SetInfo(rate);
         }
@@ -39,7 +39,7 @@ namespace SydaTia.Game
             {
                 if (m_Timer > 0)
                 {
-                    TMonoSingleton<global::Ixberex.Timer>.S.Cancel(m_Timer);
+                    TMonoSingleton<Timer>.S.Cancel(m_Timer);
                     m_Timer = -1;
                 }
             }
